@@ -1,0 +1,6 @@
+/// <summary>
+/// Declares no members, so instances carry no data or behaviour.
+/// </summary>
+public class GAAdMobIntegration
+{
+}

@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+
+public class GAMaxIntegration
+{
+    /// <summary>
+    /// The body is empty, so the callback is never invoked.
+    /// </summary>
+    public static void ListenForImpressions(Action<string> callback)
+    {
+
+    }
+}

@@ -1,0 +1,52 @@
+using TMPro;
+using UnityEngine;
+using DG.Tweening;
+using DG.Tweening.Core.Easing;
+
+/// <summary>
+/// Pop-up that shows a gained amount, then hides itself once its tween sequence completes.
+/// </summary>
+public class PointEffect : Effect
+{
+	[SerializeField]
+	private TextMeshPro textMeshPro;
+
+	[SerializeField]
+	private ParticleSystem ps;
+
+	public override void Play()
+	{
+		textMeshPro.transform.localPosition = Vector3.zero;
+		// In sober mode the text starts at zero scale and alpha and no tweens touch it, so it
+		// stays invisible while the sequence still runs its 0.4s interval.
+		textMeshPro.transform.localScale = soberMode ? Vector3.zero : Vector3.one;
+		textMeshPro.alpha = soberMode ? 0 : 1;
+		gameObject.SetActive(value: true);
+		Sequence sequence = DOTween.Sequence();
+		if (!soberMode) sequence.Append(textMeshPro.DOFade(1.0f, 0.2f));
+		if (!soberMode) sequence.Join(textMeshPro.transform.DOScale(1.0f, 0.2f));
+		sequence.AppendInterval(0.4f);
+		if (!soberMode) sequence.Append(textMeshPro.DOFade(0.0f, 0.1f));
+		if (!soberMode) sequence.Join(textMeshPro.transform.DOLocalMoveY(textMeshPro.transform.localPosition.y + 0.2f, 0.1f));
+		// Deactivation waits for the sequence, so the object stays active for about 0.8s normally
+		// and 0.4s in sober mode.
+		sequence.onComplete = (TweenCallback)delegate
+		{
+			DeActivate();
+		};
+		sequence.Play();
+		if (!soberMode) ps.Play();
+		SoundManager.Instance.CountBlueSound();
+	}
+
+	public override void Setup(float value)
+	{
+		// Renders as "+" then the value then sprite index 1, e.g. 3 gives "+3<sprite=1>".
+		textMeshPro.text = $"+{value}<sprite=1>";
+	}
+
+	private void DeActivate()
+	{
+		gameObject.SetActive(value: false);
+	}
+}
