@@ -27,10 +27,10 @@ public class BonusVisualizer : MonoBehaviour
         index++;
         // The language is global, so it is set before each Setup so each card renders in its own
         // language.
-        Translation.language = Translation.FR;
+        Translation.language = Language.French;
         bonusSO = bonusDB.GetBonusFromIndex(index);
         bonusItem.Setup(bonusSO);
-        Translation.language = Translation.ENG;
+        Translation.language = Language.English;
         bonusItemENG.Setup(bonusSO);
     }
 
@@ -45,9 +45,9 @@ public class BonusVisualizer : MonoBehaviour
         for (int i = 0; i < bonusDB.numberOfBonuses; i++)
         {
             bonusSO = bonusDB.GetBonusFromIndex(i);
-            Translation.language = Translation.FR;
+            Translation.language = Language.French;
             bonusItem.Setup(bonusSO);
-            Translation.language = Translation.ENG;
+            Translation.language = Language.English;
             bonusItemENG.Setup(bonusSO);
             // Two frame waits let the new card contents render before capture.
             yield return new WaitForEndOfFrame();

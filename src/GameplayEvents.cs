@@ -488,3 +488,32 @@ public struct ChangeFontEvent : IEvent
         fontAsset = fa;
     }
 }
+
+public struct RefreshLetter : IEvent { }
+
+public struct TranslateRefresh : IEvent { }
+
+public struct ShakeEvent : IEvent { }
+
+public struct NewGameEvent : IEvent { }
+
+public struct GameOverEvent : IEvent { }
+
+public struct ResizeWindowEvent : IEvent { }
+
+public struct CreditEvent : IEvent { }
+
+public struct CleanPickedLetter : IEvent { }
+
+public struct AchEventCredit : IEvent { }
+
+public struct RefreshCaseBonuses : IEvent
+{
+    public BonusSO bonusSO;
+}
+
+public struct LetterScriptAction : IEvent
+{
+    public LetterScripts ls;
+    public bool shift;
+}

@@ -46,7 +46,7 @@ public class LetterScripts : MonoBehaviour
     {
         tooltip.tipKey = Translation.Get("tooltip_letter");
 
-        if (_letterData.letterBonus != LetterData.LetterBonus.NOBONUS)
+        if (_letterData.letterBonus != LetterData.LetterBonus.NONE)
         {
             // A bonus adds two lines; the bonus enum value indexes both key tables, so they must
             // follow the enum order.

@@ -40,9 +40,10 @@ public class LetterVisual : MonoBehaviour
 
     /// <summary>
     /// With registerBonus false the tile never hooks the bonus callbacks, and OnDisable then leaves
-    /// them alone.
+    /// them alone. overrideTooltip marks a preview whose owner fills the tooltip (the bag): it only
+    /// shows the tile and, like registerBonus false, leaves the playing tile's callbacks in place.
     /// </summary>
-    public void Setup(LetterData letter, bool registerBonus = true)
+    public void Setup(LetterData letter, bool registerBonus = true, bool overrideTooltip = false)
     {
         _letter = letter;
         letterTMP.font = GameManager.instance.options.letterFont;
@@ -80,7 +81,7 @@ public class LetterVisual : MonoBehaviour
         SetSpecialAnim(isSpecial ? 1 : 0);
         SetColor(hasBonus, isSpecial);
         
-        if (registerBonus)
+        if (registerBonus && !overrideTooltip)
         {
 
                 // Each callback is nulled before adding this tile, so only the most recently

@@ -20,7 +20,7 @@ public class ParticleManager : MonoBehaviour
         }
     }
 
-    public void ThrowEffect(BonusSO.EffectType et, Vector3 pos, float value)
+    public void ThrowEffect(BonusSO.EffectType et, Vector3 pos, float value = 0f)
     {
         // Types with no prefab are ignored.
         if (poolDict.TryGetValue(et, out Pool<Effect> pool))

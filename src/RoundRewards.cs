@@ -6,7 +6,7 @@ public class RoundRewards : MonoBehaviour
 {
     [SerializeField] private Transform content;
     [SerializeField] private BonusSmallInfo bonusPrefab;
-    [SerializeField] private Trigger trigger;
+    [SerializeField] private BonusSO.Trigger trigger;
     [SerializeField] private PolygonCreator polygonCreator;
     private List<BonusSmallInfo> bonuses = new List<BonusSmallInfo>();
 

@@ -6,7 +6,7 @@ using System.IO.Compression;
 
 
 
-public class Utils{
+public static class Utils{
 
 	/// <summary>
 	/// Frame-rate independent smoothing toward b: after dt seconds a fraction exp(-decay*dt) of the
@@ -46,7 +46,7 @@ public class Utils{
 		return string.Format("{0}{1}", value, numberUnit[unitlevel]);
 	}
 
-	public static string CompressString(string text)
+	public static string CompressString(this string text)
 	{
 		byte[] buffer = Encoding.UTF8.GetBytes(text);
 		using (var ms = new MemoryStream()) {
@@ -85,7 +85,7 @@ public class Utils{
         }
     }
 
-	public static string DecompressString(string compressedDataString)
+	public static string DecompressString(this string compressedDataString)
 	{
         using (var compressedStream = new MemoryStream(System.Convert.FromBase64String(compressedDataString)))
         using (var zipStream = new GZipStream(compressedStream, CompressionMode.Decompress))

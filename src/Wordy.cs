@@ -20,7 +20,7 @@ public class Wordy : MonoBehaviour
 
     PartyManager pm => GameManager.instance.party;
 
-    public void PlayTuto(string tutoName, UnityAction endAction)
+    public void PlayTuto(string tutoName, UnityAction endAction = null)
     {
         // Starting off screen makes the first tween fly in from above.
         transform.position = Vector3.up * 10;

@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using TMPro;
+using UnityEngine;
+
+/// <summary>
+/// Does the engine's part for the player: turns the host's commands (DESIGN.md "Host input") into
+/// mouse messages, keys and frames. The tests drive the game through it too.
+/// </summary>
+public class Player
+{
+	public const float Frame = 1 / 60f;
+	public float settle = 1.5f;
+	GameObject hovered;
+
+	public static GameObject Find(string name)
+	{
+		var all = Engine.AllObjects.Where(g => g.activeInHierarchy && g.name == name).ToList();
+		return all.FirstOrDefault(g => g.GetComponent<Collider2D>() != null) ?? all.FirstOrDefault()
+			?? throw new ArgumentException($"no active object named '{name}'");
+	}
+
+	static void Send(GameObject go, string message)
+	{
+		foreach (var m in go.GetComponents<MonoBehaviour>().ToArray())
+			if (m.isActiveAndEnabled) Messages.Call(m, message);
+	}
+
+	void PointAt(GameObject go)
+	{
+		var cam = Camera.main;
+		if (cam != null) Input.mousePosition = cam.WorldToScreenPoint(go.transform.position);
+		if (hovered == go) return;
+		if (hovered != null && hovered) Send(hovered, "OnMouseExit");
+		hovered = go;
+		Send(go, "OnMouseEnter");
+	}
+
+	public void Hover(string name) { PointAt(Find(name)); Engine.Step(Frame); }
+
+	public void Click(string name)
+	{
+		var go = Find(name);
+		PointAt(go);
+		Input.PressKey(KeyCode.Mouse0);
+		Send(go, "OnMouseDown");
+		Engine.Step(Frame);
+		Input.ReleaseKey(KeyCode.Mouse0);
+		if (go.activeInHierarchy) { Send(go, "OnMouseUp"); Send(go, "OnMouseUpAsButton"); }
+		Engine.Step(Frame);
+	}
+
+	public void RightClick(string name)
+	{
+		var go = Find(name);
+		PointAt(go);
+		Input.PressKey(KeyCode.Mouse1);
+		Send(go, "OnMouseOver");
+		Engine.Step(Frame);
+		Input.ReleaseKey(KeyCode.Mouse1);
+		Engine.Step(Frame);
+	}
+
+	public void Drag(string name, string target)
+	{
+		var go = Find(name);
+		var to = Find(target);
+		PointAt(go);
+		Input.PressKey(KeyCode.Mouse0);
+		Send(go, "OnMouseDown");
+		Engine.Step(Frame);
+		var cam = Camera.main;
+		var from = Input.mousePosition;
+		var end = cam != null ? cam.WorldToScreenPoint(to.transform.position) : from;
+		for (int i = 1; i <= 5; i++)
+		{
+			Input.HoldKey(KeyCode.Mouse0);
+			Input.mousePosition = Vector3.Lerp(from, end, i / 5f);
+			if (go.activeInHierarchy) Send(go, "OnMouseDrag");
+			Engine.Step(Frame);
+		}
+		hovered = to;
+		Input.ReleaseKey(KeyCode.Mouse0);
+		if (go.activeInHierarchy) Send(go, "OnMouseUp");
+		Engine.Step(Frame);
+	}
+
+	/// <summary>"Return", or keys held together: "LeftShift+A".</summary>
+	public void Key(string keys)
+	{
+		var codes = keys.Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToArray();
+		foreach (var c in codes.Take(codes.Length - 1)) Input.HoldKey(c);
+		Input.PressKey(codes.Last());
+		Engine.Step(Frame);
+		foreach (var c in codes) Input.ReleaseKey(c);
+		Engine.Step(Frame);
+	}
+
+	public void Type(string text)
+	{
+		foreach (char ch in text)
+		{
+			var field = Focused;
+			if (field != null) field.text += ch;
+			Input.inputString = ch.ToString();
+			if (char.IsLetter(ch) && ch < 128) Input.PressKey(KeyCode.A + (char.ToLowerInvariant(ch) - 'a'));
+			else if (char.IsDigit(ch)) Input.PressKey(KeyCode.Alpha0 + (ch - '0'));
+			else if (ch == ' ') Input.PressKey(KeyCode.Space);
+			Engine.Step(Frame);
+		}
+		Engine.Step(Frame);
+	}
+
+	/// <summary>The input field last clicked, which takes the typed text.</summary>
+	TMP_InputField Focused => hovered != null && hovered && hovered.activeInHierarchy ? hovered.GetComponentInChildren<TMP_InputField>() : null;
+
+	public void Axis(string name, float value) { Input.SetAxis(name, value); Engine.Step(Frame); Engine.Step(Frame); }
+	public void Button(string name) { Input.PressButton(name); Engine.Step(Frame); Engine.Step(Frame); }
+	public void Resize(int w, int h) { Screen.width = w; Screen.height = h; Engine.Step(Frame); }
+	public void Wait(float seconds) => Engine.Run(seconds, Frame);
+
+	/// <summary>The visible texts, grouped by the active panel that holds them.</summary>
+	public string Show()
+	{
+		var sb = new StringBuilder();
+		string panel = null;
+		foreach (var t in Engine.AllObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<TMP_Text>()))
+		{
+			if (!t.enabled || string.IsNullOrWhiteSpace(t.text)) continue;
+			var p = PanelOf(t.transform);
+			if (p != panel) { panel = p; sb.AppendLine($"[{panel}]"); }
+			sb.AppendLine($"  {t.name}: {t.text.Replace("\n", " / ")}");
+		}
+		return sb.ToString();
+	}
+	static string PanelOf(Transform t)
+	{
+		while (t.parent != null && t.parent.parent != null) t = t.parent;
+		return t.name;
+	}
+
+	/// <summary>Runs one command line; returns what it prints.</summary>
+	public string Execute(string line)
+	{
+		var parts = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0) return "";
+		string arg = parts.Length > 1 ? parts[1] : "";
+		string[] args = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		string output = "";
+		switch (parts[0])
+		{
+			case "click": Click(arg); break;
+			case "rclick": RightClick(arg); break;
+			case "hover": Hover(arg); break;
+			case "drag": Drag(args[0], args[1]); break;
+			case "key": Key(arg); break;
+			case "type": Type(arg); break;
+			case "axis": Axis(args[0], float.Parse(args[1], CultureInfo.InvariantCulture)); break;
+			case "button": Button(arg); break;
+			case "resize": Resize(int.Parse(args[0]), int.Parse(args[1])); break;
+			case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); return "";
+			case "show": return Show();
+			default: return $"unknown command '{parts[0]}'\n";
+		}
+		Wait(settle);
+		return output;
+	}
+}

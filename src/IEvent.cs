@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker for the messages carried by EventBus.
+/// </summary>
+public interface IEvent
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Small tooltip kept in TooltipManager's pool.
+/// </summary>
+public class SmallTooltip : MonoBehaviour
+{
+}

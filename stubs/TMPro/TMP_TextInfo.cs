@@ -1,0 +1,37 @@
+// Stand-in for TextMeshPro's text info and link look-up: the <link> tags of the raw text are
+// parsed for real; with no layout, no link is ever under the pointer.
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+namespace TMPro
+{
+	public struct TMP_LinkInfo
+	{
+		internal string id, linkText;
+		public string GetLinkID() => id;
+		public string GetLinkText() => linkText;
+	}
+
+	public class TMP_TextInfo
+	{
+		public TMP_LinkInfo[] linkInfo;
+		public int linkCount => linkInfo.Length;
+
+		static readonly Regex link = new Regex("<link=\"?([^\">]*)\"?>(.*?)</link>", RegexOptions.Singleline);
+		static readonly Regex tag = new Regex("<[^>]*>");
+
+		internal TMP_TextInfo(string text)
+		{
+			var list = new List<TMP_LinkInfo>();
+			foreach (Match m in link.Matches(text))
+				list.Add(new TMP_LinkInfo { id = m.Groups[1].Value, linkText = tag.Replace(m.Groups[2].Value, "") });
+			linkInfo = list.ToArray();
+		}
+	}
+
+	public static class TMP_TextUtilities
+	{
+		public static int FindIntersectingLink(TMP_Text text, Vector3 position, Camera camera) => -1;
+	}
+}

@@ -1,0 +1,343 @@
+// Stand-in for the Unity engine's object model: Object, GameObject, Component, Behaviour,
+// MonoBehaviour, ScriptableObject. Runs the hierarchy, the engine's messages, Instantiate and
+// Destroy for real on the simulated frame loop (see Engine.cs).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		internal bool destroyed, pendingDestroy;
+		static int nextId = 1;
+		readonly int id = nextId++;
+		string objName = "";
+		public virtual string name { get => objName; set => objName = value; }
+		public HideFlags hideFlags;
+		public int GetInstanceID() => id;
+
+		static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
+		public static bool operator ==(Object a, Object b)
+		{
+			bool an = IsNull(a), bn = IsNull(b);
+			if (an || bn) return an && bn;
+			return ReferenceEquals(a, b);
+		}
+		public static bool operator !=(Object a, Object b) => !(a == b);
+		public static implicit operator bool(Object o) => !IsNull(o);
+		public override bool Equals(object o) => o is Object u ? this == u : o == null && destroyed;
+		public override int GetHashCode() => id;
+		public override string ToString() => $"{name} ({GetType().Name})";
+
+		public static void Destroy(Object o) => Destroy(o, 0);
+		public static void Destroy(Object o, float t)
+		{
+			if (IsNull(o)) return;
+			if (t > 0) { Engine.Schedule(t, () => Destroy(o)); return; }
+			if (o.pendingDestroy) return;
+			o.pendingDestroy = true;
+			Engine.toDestroy.Add(o);
+		}
+		public static void DestroyImmediate(Object o, bool allowAssets = false) { if (!IsNull(o)) o.DestroyNow(); }
+		internal virtual void DestroyNow() { destroyed = true; }
+		public static void DontDestroyOnLoad(Object o) { }
+
+		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null);
+		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null);
+		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays, null);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, false, (position, rotation));
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, true, (position, rotation));
+		public static Object Instantiate(Object original) => Clone(original, null, false, null);
+
+		static Object Clone(Object original, Transform parent, bool worldStays, (Vector3, Quaternion)? pose)
+		{
+			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+			if (original is ScriptableObject so)
+			{
+				var copy = (ScriptableObject)Cloner.Copy(so, new Dictionary<object, object>());
+				copy.name = so.name + "(Clone)";
+				return copy;
+			}
+			GameObject srcGo = original is GameObject g ? g : ((Component)original).gameObject;
+			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+			var go = Cloner.CloneTree(srcGo, map);
+			go.name = srcGo.name + "(Clone)";
+			if (parent != null) go.transform.SetParent(parent, worldStays);
+			if (pose.HasValue) { go.transform.position = pose.Value.Item1; go.transform.rotation = pose.Value.Item2; }
+			go.Activate();
+			return original is GameObject ? go : (Object)map[original];
+		}
+
+		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+		public static T FindObjectOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType<T>(includeInactive).FirstOrDefault();
+		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
+		public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
+		{
+			var r = new List<T>();
+			foreach (var go in Engine.objects.ToArray())
+			{
+				if (go.destroyed || (!includeInactive && !go.activeInHierarchy)) continue;
+				if (go is T t) r.Add(t);
+				foreach (var c in go.components) if (c is T tc && !c.destroyed) r.Add(tc);
+			}
+			return r.ToArray();
+		}
+		public static T FindFirstObjectByType<T>() where T : Object => FindObjectOfType<T>();
+		public static T FindAnyObjectByType<T>() where T : Object => FindObjectOfType<T>();
+	}
+
+	[Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+	public class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component>();
+		internal bool activeSelfFlag = true;
+		public string tag = "Untagged";
+		public int layer;
+		public Transform transform { get; private set; }
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name, params Type[] types)
+		{
+			this.name = name;
+			transform = (Transform)CreateComponent(typeof(Transform));
+			Engine.objects.Add(this);
+			foreach (var t in types) AddComponent(t);
+		}
+		internal GameObject(string name, bool bare) { this.name = name; Engine.objects.Add(this); }
+		void UseRectTransform()
+		{
+			var old = transform;
+			var rt = new RectTransform { gameObject = this, localPosition = old.localPosition, localRotation = old.localRotation, localScale = old.localScale };
+			components[components.IndexOf(old)] = rt;
+			transform = rt;
+			rt.TakeHierarchyOf(old);
+		}
+		internal Component CreateComponent(Type t)
+		{
+			var c = (Component)Activator.CreateInstance(t, true);
+			c.gameObject = this;
+			components.Add(c);
+			if (c is Transform tr) transform = tr;
+			return c;
+		}
+		public GameObject gameObject => this;
+		public bool activeSelf => activeSelfFlag;
+		public bool activeInHierarchy => !destroyed && activeSelfFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+		public bool isStatic;
+		public UnityEngine.SceneManagement.Scene scene => default;
+
+		public void SetActive(bool value)
+		{
+			if (activeSelfFlag == value) return;
+			bool was = activeInHierarchy;
+			activeSelfFlag = value;
+			bool now = activeInHierarchy;
+			if (!was && now) Activate();
+			else if (was && !now) Deactivate();
+		}
+
+		// Awake and OnEnable for every component of the tree that became active.
+		internal void Activate()
+		{
+			if (!activeInHierarchy) return;
+			foreach (var c in components.ToArray())
+				if (c is Behaviour b && !b.destroyed) b.OnBecameActive();
+			foreach (Transform child in transform.children.ToArray())
+				if (child.gameObject.activeSelfFlag) child.gameObject.Activate();
+		}
+		internal void Deactivate()
+		{
+			foreach (var c in components.ToArray())
+				if (c is Behaviour b && !b.destroyed) b.OnBecameInactive();
+			foreach (Transform child in transform.children.ToArray())
+				if (child.gameObject.activeSelfFlag) child.gameObject.Deactivate();
+		}
+
+		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+		public Component AddComponent(Type t)
+		{
+			foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
+				if (r.m_Type0 == typeof(RectTransform) && !(transform is RectTransform)) UseRectTransform();
+			var c = CreateComponent(t);
+			if (c is Behaviour b && activeInHierarchy) b.OnBecameActive();
+			return c;
+		}
+		public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => !c.destroyed && c is T);
+		public Component GetComponent(Type t) => components.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c));
+		public bool TryGetComponent<T>(out T c) { c = GetComponent<T>(); return c != null && !(c is Object o && o == null); }
+		public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
+		public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
+		public T GetComponentInParent<T>(bool includeInactive = false) => transform.GetComponentInParent<T>(includeInactive);
+		public bool CompareTag(string t) => tag == t;
+		public void SendMessage(string method, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver)
+		{
+			foreach (var c in components.ToArray()) if (c is MonoBehaviour m && !m.destroyed) Messages.Call(m, method, value);
+		}
+		public void SendMessage(string method, SendMessageOptions o) => SendMessage(method, null, o);
+		public void BroadcastMessage(string method, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver)
+		{
+			SendMessage(method, value);
+			foreach (Transform c in transform.children.ToArray()) c.gameObject.BroadcastMessage(method, value, o);
+		}
+		public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.name == name);
+		public static GameObject FindWithTag(string tag) => Engine.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.tag == tag);
+		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
+		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
+
+		internal override void DestroyNow()
+		{
+			if (destroyed) return;
+			if (activeInHierarchy) Deactivate();
+			foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyNow();
+			foreach (var c in components.ToArray()) if (!(c is Transform)) c.DestroyNow();
+			if (transform.parent != null) transform.parent.children.Remove(transform);
+			destroyed = transform.destroyed = true;
+			Engine.objects.Remove(this);
+		}
+	}
+
+	public class Component : Object
+	{
+		public GameObject gameObject { get; internal set; }
+		public Transform transform => gameObject.transform;
+		public override string name { get => gameObject.name; set => gameObject.name = value; }
+		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+		public T GetComponent<T>() => gameObject.GetComponent<T>();
+		public Component GetComponent(Type t) => gameObject.GetComponent(t);
+		public bool TryGetComponent<T>(out T c) => gameObject.TryGetComponent(out c);
+		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
+		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
+		public T GetComponentInParent<T>(bool includeInactive = false) => gameObject.GetComponentInParent<T>(includeInactive);
+		public bool CompareTag(string t) => gameObject.CompareTag(t);
+		public void SendMessage(string method, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(method, value, o);
+		public void SendMessage(string method, SendMessageOptions o) => gameObject.SendMessage(method, null, o);
+		public void BroadcastMessage(string method, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => gameObject.BroadcastMessage(method, value, o);
+		internal override void DestroyNow()
+		{
+			if (destroyed) return;
+			if (this is Transform) { if (!gameObject.destroyed) gameObject.DestroyNow(); return; }
+			if (this is Behaviour b) b.OnDestroyed();
+			destroyed = true;
+			gameObject.components.Remove(this);
+		}
+	}
+
+	public class Behaviour : Component
+	{
+		bool enabledFlag = true;
+		internal bool awoken, isEnabledState, started;
+		public bool enabled
+		{
+			get => enabledFlag;
+			set
+			{
+				if (enabledFlag == value) return;
+				enabledFlag = value;
+				if (destroyed || !gameObject.activeInHierarchy) return;
+				if (value) { if (!awoken) OnBecameActive(); else Enable(); }
+				else Disable();
+			}
+		}
+		public bool isActiveAndEnabled => !destroyed && enabledFlag && gameObject.activeInHierarchy;
+		internal virtual void OnBecameActive()
+		{
+			if (!awoken) { awoken = true; Engine.behaviours.Add(this); Engine.SceneStandIn?.Invoke(this); Messages.Call(this, "Awake"); }
+			if (destroyed || !gameObject.activeInHierarchy) return;
+			if (enabledFlag) Enable();
+		}
+		internal virtual void OnBecameInactive() { if (isEnabledState) Disable(); }
+		void Enable() { if (isEnabledState) return; isEnabledState = true; Messages.Call(this, "OnEnable"); }
+		internal virtual void Disable() { if (!isEnabledState) return; isEnabledState = false; Messages.Call(this, "OnDisable"); }
+		internal virtual void OnDestroyed()
+		{
+			if (isEnabledState) Disable();
+			if (awoken) Messages.Call(this, "OnDestroy");
+			Engine.behaviours.Remove(this);
+		}
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
+		public bool useGUILayout;
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			if (routine == null) return null;
+			if (destroyed || !gameObject.activeInHierarchy)
+			{
+				Debug.LogWarning($"Coroutine couldn't be started because the game object '{name}' is inactive!");
+				return null;
+			}
+			var c = new Coroutine(this, routine);
+			coroutines.Add(c);
+			Engine.coroutines.Add(c);
+			c.Step();
+			return c;
+		}
+		public Coroutine StartCoroutine(string method) => StartCoroutine((IEnumerator)Messages.Call(this, method));
+		public Coroutine StartCoroutine(string method, object value) => StartCoroutine((IEnumerator)Messages.Call(this, method, value));
+		public void StopCoroutine(Coroutine c) { if (c != null) c.Stop(); }
+		public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines.ToArray()) if (c.Runs(routine)) c.Stop(); }
+		public void StopCoroutine(string method) { foreach (var c in coroutines.ToArray()) if (c.method == method) c.Stop(); }
+		public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) c.Stop(); }
+		public void Invoke(string method, float time) => Engine.AddInvoke(this, method, time, -1);
+		public void InvokeRepeating(string method, float time, float repeat) => Engine.AddInvoke(this, method, time, repeat);
+		public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.target == this);
+		public void CancelInvoke(string method) => Engine.invokes.RemoveAll(i => i.target == this && i.method == method);
+		public bool IsInvoking(string method) => Engine.invokes.Any(i => i.target == this && i.method == method);
+		public bool IsInvoking() => Engine.invokes.Any(i => i.target == this);
+		public static void print(object message) => Debug.Log(message);
+		internal override void OnBecameInactive() { base.OnBecameInactive(); StopAllCoroutines(); }
+		internal override void OnDestroyed() { StopAllCoroutines(); CancelInvoke(); base.OnDestroyed(); }
+	}
+
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+		public static ScriptableObject CreateInstance(Type t)
+		{
+			var so = (ScriptableObject)Activator.CreateInstance(t, true);
+			Messages.Call(so, "Awake");
+			Messages.Call(so, "OnEnable");
+			return so;
+		}
+		public void SetDirty() { }
+	}
+
+	// Calls an engine message (Awake, Update, OnMouseDown...) by name, as the engine does.
+	public static class Messages
+	{
+		static readonly Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
+		public static MethodInfo Find(Type t, string name)
+		{
+			if (cache.TryGetValue((t, name), out var m)) return m;
+			for (var k = t; k != null && m == null; k = k.BaseType)
+				m = k.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					.Where(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethodDefinition)
+					.OrderBy(x => x.GetParameters().Length).FirstOrDefault();
+			return cache[(t, name)] = m;
+		}
+		public static bool Has(object target, string name) => Find(target.GetType(), name) != null;
+		public static object Call(object target, string name, object arg = null)
+		{
+			var m = Find(target.GetType(), name);
+			if (m == null) return null;
+			var ps = m.GetParameters();
+			try
+			{
+				return m.Invoke(target, ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) });
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException);
+				return null;
+			}
+		}
+	}
+}
