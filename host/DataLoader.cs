@@ -38,7 +38,7 @@ public class DataLoader
 			loaded.Add((so, File.ReadAllText(file)));
 		}
 		JsonUtility.AssetResolver = Resolve;
-		foreach (var (so, json) in loaded) JsonUtility.FromJsonOverwrite(json, so);
+		foreach (var (so, json) in loaded) { JsonUtility.FromJsonOverwrite(json, so); SceneBuilder.FillEmptyFields(so, null); }
 	}
 
 	void Add(UnityEngine.Object o)

@@ -15,6 +15,9 @@ public class Player
 	public const float Frame = 1 / 60f;
 	public float settle = 1.5f;
 	GameObject hovered;
+	readonly HashSet<GameObject> panels;
+
+	public Player(SceneBuilder scene) { panels = new HashSet<GameObject>(scene.panels); }
 
 	public static GameObject Find(string name)
 	{
@@ -136,10 +139,15 @@ public class Player
 		}
 		return sb.ToString();
 	}
-	static string PanelOf(Transform t)
+	string PanelOf(Transform t)
 	{
-		while (t.parent != null && t.parent.parent != null) t = t.parent;
-		return t.name;
+		var top = t;
+		for (; t != null; t = t.parent)
+		{
+			if (panels.Contains(t.gameObject)) return t.name;
+			top = t;
+		}
+		return top.name;
 	}
 
 	/// <summary>Runs one command line; returns what it prints.</summary>

@@ -10,7 +10,7 @@ public static class Program
 	public static void Main()
 	{
 		var scene = SceneBuilder.Load();
-		var player = new Player();
+		var player = new Player(scene);
 		player.Wait(5);
 		Console.WriteLine("ready");
 		string line;

@@ -64,10 +64,25 @@ public partial class SceneBuilder
 
 		BuildLanguageSelection();
 		BuildMainMenu();
+		BuildGame();
+		BuildLevelSelect();
+		BuildOptions();
+		BuildAchievements();
+		BuildCredits();
+		BuildDailyLB();
+		BuildDemo();
 		foreach (var name in new[] { "options", "game", "levelSelect", "dailyLB", "Achievements", "Credits", "Demo" })
 			if (Get(ui, name) == null) Set(ui, name, Panel(name));
 		foreach (var p in panels.Skip(1)) p.SetActive(false);
 	}
+
+	// Each panel is built in its own file.
+	partial void BuildLevelSelect();
+	partial void BuildOptions();
+	partial void BuildAchievements();
+	partial void BuildCredits();
+	partial void BuildDailyLB();
+	partial void BuildDemo();
 
 	void BuildLanguageSelection()
 	{

@@ -95,7 +95,7 @@ public partial class SceneBuilder
 		var e = new UnityEvent();
 		if (action != null) e.AddListener(action);
 		Set(b, "onClickAction", e);
-		if (key != null) Text("label", go.transform, "", key);
+		if (key != null) Text(name + "Label", go.transform, "", key);
 		return b;
 	}
 
@@ -121,7 +121,8 @@ public partial class SceneBuilder
 	/// classes are never null, and an engine- or library-typed reference the builder left empty
 	/// gets a blank child object holding that component.
 	/// </summary>
-	static void FillEmptyFields(Component c)
+	static void FillEmptyFields(Component c) => FillEmptyFields(c, c.transform);
+	public static void FillEmptyFields(object c, Transform parent)
 	{
 		var type = c.GetType();
 		if (type.Assembly == engineTypes) return;
@@ -135,9 +136,9 @@ public partial class SceneBuilder
 				if (ft == typeof(string)) value = "";
 				else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(ft);
-				else if (ft.Assembly == engineTypes && (typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject)) && !ft.IsAbstract)
+				else if (parent != null && ft.Assembly == engineTypes && (typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject)) && !ft.IsAbstract)
 				{
-					var blank = Obj(f.Name, c.transform);
+					var blank = Obj(f.Name, parent);
 					value = ft == typeof(GameObject) ? blank : ft == typeof(Transform) ? blank.transform : (object)blank.AddComponent(ft);
 				}
 				else if (typeof(UnityEventBase).IsAssignableFrom(ft) || (!typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.IsClass && ft.IsDefined(typeof(SerializableAttribute)) && ft.GetConstructor(Type.EmptyTypes) != null))

@@ -87,7 +87,6 @@ namespace UnityEngine
 		{
 			// The engine resets a disabled Animator to its default state.
 			if (controller == null) return;
-			Exit();
 			current = null;
 			triggers.Clear(); bools.Clear(); ints.Clear(); floats.Clear();
 		}

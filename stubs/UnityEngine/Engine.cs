@@ -33,12 +33,12 @@ namespace UnityEngine
 			foreach (var b in behaviours.ToArray())
 				if (!b.started && b.isActiveAndEnabled) { b.started = true; Messages.Call(b, "Start"); }
 			foreach (var b in behaviours.ToArray())
-				if (b.started && b.isActiveAndEnabled && b is MonoBehaviour) Messages.Call(b, "Update");
+				if (b.started && b.isActiveAndEnabled) Messages.Call(b, "Update");
 			RunInvokes();
 			RunCoroutines(c => c.Ready(false));
 			OnUpdate?.Invoke();
 			foreach (var b in behaviours.ToArray())
-				if (b.started && b.isActiveAndEnabled && b is MonoBehaviour) Messages.Call(b, "LateUpdate");
+				if (b.started && b.isActiveAndEnabled) Messages.Call(b, "LateUpdate");
 			OnLateUpdate?.Invoke();
 			RunCoroutines(c => c.Ready(true));
 			Input.EndFrame();

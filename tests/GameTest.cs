@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Loads the scene with the host's builder in a temp persistent folder, drives it with the host's
+/// input, and tears it down; a test fails if the game logged an error or an exception.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	protected SceneBuilder scene;
+	protected Player player;
+	protected readonly string persistent = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+	protected GameTest()
+	{
+		Debug.quiet = true;
+		Application.SetPersistentDataPath(persistent);
+		Start();
+	}
+
+	/// <summary>Starts the game again on the same persistent folder, up to its first screen.</summary>
+	protected void Start()
+	{
+		Debug.errors.Clear();
+		scene = SceneBuilder.Load();
+		player = new Player(scene);
+		player.Wait(5);
+	}
+
+	protected bool Active(string name) => Engine.AllObjects.Any(g => g.activeInHierarchy && g.name == name);
+	protected GameManager gm => scene.gm;
+
+	/// <summary>From the first screen to the main menu (the first launch chooses the languages).</summary>
+	protected void ToMainMenu()
+	{
+		if (Active("LanguageSelection")) player.Execute("click select");
+		Assert.True(Active("MainMenu"));
+	}
+
+	public virtual void Dispose()
+	{
+		var errors = Debug.errors.ToList();
+		Engine.Reset();
+		Directory.Delete(persistent, true);
+		Assert.Empty(errors);
+	}
+}
