@@ -19,11 +19,35 @@ public class Player
 
 	public Player(SceneBuilder scene) { panels = new HashSet<GameObject>(scene.panels); }
 
+	/// <summary>
+	/// The active object of that name, one with a collider first. "tile_a" is a "tile" showing the
+	/// text "a" (one in the hand first); "slot3/tile" looks under "slot3".
+	/// </summary>
 	public static GameObject Find(string name)
 	{
-		var all = Engine.AllObjects.Where(g => g.activeInHierarchy && g.name == name).ToList();
-		return all.FirstOrDefault(g => g.GetComponent<Collider2D>() != null) ?? all.FirstOrDefault()
-			?? throw new ArgumentException($"no active object named '{name}'");
+		GameObject found = null;
+		foreach (var part in name.Split('/'))
+		{
+			var scope = found == null ? Engine.AllObjects : found.GetComponentsInChildren<Transform>().Select(t => t.gameObject).Where(g => g != found);
+			found = Match(scope.Where(g => g.activeInHierarchy).ToList(), part)
+				?? throw new ArgumentException($"no active object named '{name}'");
+		}
+		return found;
+	}
+
+	/// <summary>A prefab's copies answer to the prefab's name.</summary>
+	static string Plain(GameObject g) => g.name.Replace("(Clone)", "");
+
+	static GameObject Match(List<GameObject> all, string name)
+	{
+		var named = all.Where(g => Plain(g) == name).ToList();
+		if (named.Count == 0 && name.LastIndexOf('_') > 0)
+		{
+			string baseName = name.Substring(0, name.LastIndexOf('_')), text = name.Substring(name.LastIndexOf('_') + 1);
+			named = all.Where(g => Plain(g) == baseName && g.GetComponentsInChildren<TMP_Text>().Any(t => string.Equals(t.text, text, StringComparison.OrdinalIgnoreCase)))
+				.OrderBy(g => g.transform.parent != null && g.transform.parent.CompareTag("LetterZone") ? 0 : 1).ThenBy(g => g.transform.GetSiblingIndex()).ToList();
+		}
+		return named.FirstOrDefault(g => g.GetComponent<Collider2D>() != null) ?? named.FirstOrDefault();
 	}
 
 	static void Send(GameObject go, string message)

@@ -116,6 +116,12 @@ public partial class SceneBuilder
 
 	static readonly Assembly engineTypes = typeof(GameObject).Assembly;
 
+	/// <summary>Fields the scene leaves empty on purpose (set at run time): no blank object for them.</summary>
+	static readonly HashSet<(Type, string)> leftEmpty = new HashSet<(Type, string)>
+	{
+		(typeof(LetterInteractor), "anchor"),
+	};
+
 	/// <summary>
 	/// As the engine deserializes a scene: serialized strings, arrays, lists and serializable
 	/// classes are never null, and an engine- or library-typed reference the builder left empty
@@ -130,14 +136,16 @@ public partial class SceneBuilder
 			foreach (var f in t.GetFields(Fields | BindingFlags.DeclaredOnly))
 			{
 				if (f.IsStatic || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized) continue;
-				if (f.GetValue(c) is object v && !(v is UnityEngine.Object o && o == null)) continue;
+				if (f.GetValue(c) is object v && !(v is UnityEngine.Object o && o == null) || leftEmpty.Contains((t, f.Name))) continue;
 				var ft = f.FieldType;
 				object value = null;
 				if (ft == typeof(string)) value = "";
 				else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(ft);
-				else if (parent != null && ft.Assembly == engineTypes && (typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject)) && !ft.IsAbstract)
+				else if (parent != null && ft.Assembly == engineTypes && (typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject)))
 				{
+					if (ft == typeof(Collider2D)) ft = typeof(BoxCollider2D);
+					if (ft.IsAbstract) continue;
 					var blank = Obj(f.Name, parent);
 					value = ft == typeof(GameObject) ? blank : ft == typeof(Transform) ? blank.transform : (object)blank.AddComponent(ft);
 				}

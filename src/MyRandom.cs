@@ -19,9 +19,11 @@ public class MyRandom
         floats = new List<float>();
         index = _i;
         theSeed = seed;
-        // The same seed string gives the same list only while string.GetHashCode is stable on the
-        // runtime in use.
-        Random.InitState(seed.GetHashCode());
+        // A hash of the seed's characters, so the same seed string gives the same list on every
+        // run (string.GetHashCode differs from one process to the next).
+        int hash = 17;
+        foreach (char c in seed) hash = unchecked(hash * 31 + c);
+        Random.InitState(hash);
         for (int i = 0; i < 5000; i++)
         {
             floats.Add(Random.Range(0f, 1f));

@@ -159,7 +159,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Collider2D : Behaviour
+	public abstract class Collider2D : Behaviour
 	{
 		public bool isTrigger;
 		public Vector2 offset;

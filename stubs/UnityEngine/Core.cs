@@ -212,7 +212,7 @@ namespace UnityEngine
 		public static Func<Type, string, Object> AssetResolver;
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 		public static string ToJson(object o) => ToJson(o, false);
-		public static string ToJson(object o, bool pretty) => Write(o).ToJsonString(new JsonSerializerOptions { WriteIndented = pretty });
+		public static string ToJson(object o, bool pretty) => Write(o, true).ToJsonString(new JsonSerializerOptions { WriteIndented = pretty });
 		public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
 		public static object FromJson(string json, Type t)
 		{
@@ -231,11 +231,11 @@ namespace UnityEngine
 					if (!f.IsStatic && !f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !typeof(Delegate).IsAssignableFrom(f.FieldType))
 						yield return f;
 		}
-		static JsonNode Write(object v)
+		static JsonNode Write(object v, bool top = false)
 		{
 			if (v == null) return null;
 			var t = v.GetType();
-			if (v is Object uo) return uo ? JsonValue.Create(uo.name) : null;
+			if (v is Object uo && !top) return uo ? JsonValue.Create(uo.name) : null;
 			if (v is string s) return JsonValue.Create(s);
 			if (v is bool b) return JsonValue.Create(b);
 			if (t.IsEnum) return JsonValue.Create(Convert.ToInt32(v));
@@ -275,7 +275,7 @@ namespace UnityEngine
 				foreach (var e in n.AsArray()) l.Add(Value(e, et, null));
 				return l;
 			}
-			var o = cur ?? Activator.CreateInstance(t, true);
+			var o = cur ?? (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t));
 			Read(n, ref o);
 			return o;
 		}

@@ -161,7 +161,11 @@ namespace UnityEngine
 		public Component AddComponent(Type t)
 		{
 			foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-				if (r.m_Type0 == typeof(RectTransform) && !(transform is RectTransform)) UseRectTransform();
+				foreach (var req in new[] { r.m_Type0, r.m_Type1 })
+				{
+					if (req == typeof(RectTransform)) { if (!(transform is RectTransform)) UseRectTransform(); }
+					else if (req != null && GetComponent(req) == null) AddComponent(req == typeof(Collider2D) ? typeof(BoxCollider2D) : req);
+				}
 			var c = CreateComponent(t);
 			if (c is Behaviour b && activeInHierarchy) b.OnBecameActive();
 			return c;

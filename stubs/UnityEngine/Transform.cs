@@ -55,6 +55,7 @@ namespace UnityEngine
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == parentT) return;
+			if (p != null && p.IsChildOf(this)) { Debug.LogError($"Cannot make {p.name} the parent of its ancestor {name}\n{Environment.StackTrace}"); return; }
 			bool wasActive = gameObject.activeInHierarchy;
 			Vector3 wp = position; Quaternion wr = rotation; Vector3 ws = lossyScale;
 			parentT?.children.Remove(this);
