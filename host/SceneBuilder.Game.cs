@@ -77,11 +77,20 @@ public partial class SceneBuilder
 		BuildProgression(p);
 		BuildResults(p);
 		BuildEffects();
-		Set(party, "bonusPanel", Add<BonusPanel>("bonusPanel", p.transform));
-		Set(party, "bagPanel", Obj("bagPanel", p.transform));
-		Set(party, "infoPanel", Obj("infoPanel", p.transform));
-		Set(party, "bonusListPanel", Obj("bonusListPanel", p.transform));
+		BuildBonusPanel(p);
+		BuildBagPanels(p);
+		BuildTutorial(p);
+		BuildGameExtras(p);
+		foreach (var field in new[] { "bagPanel", "infoPanel", "bonusListPanel" })
+			if (Get(party, field) == null) Set(party, field, Obj(field, p.transform));
+		if (Get(party, "bonusPanel") == null) Set(party, "bonusPanel", Add<BonusPanel>("bonusPanel", p.transform));
 	}
+
+	// Parts of the game panel built in their own files.
+	partial void BuildBonusPanel(GameObject game);
+	partial void BuildBagPanels(GameObject game);
+	partial void BuildTutorial(GameObject game);
+	partial void BuildGameExtras(GameObject game);
 
 	TextMeshPro Counter(string name, Transform parent, string id, float x, float y)
 	{

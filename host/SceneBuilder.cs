@@ -23,6 +23,9 @@ public partial class SceneBuilder
 	public static SceneBuilder Load(string dataFolder = null)
 	{
 		Engine.Reset();
+		// A new scene: the event buses forget the subscribers of the old one.
+		foreach (var t in typeof(IEvent).Assembly.GetTypes().Where(t => typeof(IEvent).IsAssignableFrom(t) && t.IsValueType))
+			typeof(EventBus<>).MakeGenericType(t).GetField("actions", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		Engine.SceneStandIn = FillEmptyFields;
 		var b = new SceneBuilder { data = new DataLoader(dataFolder ?? DataLoader.DataFolder) };
 		b.Build();
@@ -120,6 +123,7 @@ public partial class SceneBuilder
 	static readonly HashSet<(Type, string)> leftEmpty = new HashSet<(Type, string)>
 	{
 		(typeof(LetterInteractor), "anchor"),
+		(typeof(TooltipManager), "testCollider"),
 	};
 
 	/// <summary>

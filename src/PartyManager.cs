@@ -332,7 +332,10 @@ public class PartyManager : MonoBehaviour
         fsm.SetTrigger("GameIsInit");
         if (partyData.gameMode == PartyData.GameMode.DAILY)
         {
-            AddBonus(gm.gameData.dailyBonus);
+            // A copy, as ClearBonus destroys the run's bonuses.
+            var dailyBonus = ScriptableObject.CreateInstance<BonusSO>();
+            dailyBonus.Setup(gm.gameData.dailyBonus);
+            AddBonus(dailyBonus);
         }
 
         escapeBtn.interactable = true;

@@ -115,7 +115,7 @@ public class TwitchIRCManager : MonoBehaviour
             case WordatroCMD.POLL:
                 // Poll messages are one character, so msg[0] always exists; 'r' never parses as a
                 // number, so both branches cannot fire.
-                if (msg[0] == 'r') { onPoll.Invoke(4); }
+                if (msg[0] == 'r') { onPoll?.Invoke(4); }
                 if (int.TryParse(msg, out int num) && num > 0 && num < 4)
                     onPoll?.Invoke(num);
                 break;

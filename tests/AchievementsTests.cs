@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -13,11 +12,11 @@ public class AchievementsTests : GameTest
 	}
 
 	[Fact]
-	public void AWordsAchievementsAreStoredAndListedAfterRestart()
+	public void APalindromePlayedInARunIsStoredAndListedDoneAfterRestart()
 	{
-		ToMainMenu();
-		EventBus<AchEventWord>.Trigger(new AchEventWord(new List<LetterData>(), "level", 0, 0, 0));
-		gm.achievementsManager.SaveAchievement();
+		StartClassic();
+		PlayWord("ere");
+		player.Wait(10);
 
 		Start();
 		Assert.Equal(1, gm.achievementsManager.GetAchivements().First(a => a.ID == "ACH_WORDS10").value);

@@ -3,25 +3,27 @@ using Xunit;
 
 public class CreditsTests : GameTest
 {
-	[Fact]
-	public void AFoundNameIsShownAndKeptAcrossStarts()
-	{
-		ToMainMenu();
-		string name = gm.credits.thanks[0].name;
-		string hidden = string.Concat(name.Select(c => "<sprite=37>"));
-		string shown = string.Concat(name.Select(c => $"<sprite={c - 89}>"));
-		player.Execute("click credits");
-		Assert.Contains("creditText: " + hidden, player.Show());
-		player.Execute("click creditsBack");
+	static string Hidden(string name) => string.Concat(name.Select(c => "<sprite=37>"));
+	static string Shown(string name) => string.Concat(name.Select(c => $"<sprite={c - 89}>"));
 
-		Assert.True(gm.credits.IsValid(name));
+	[Fact]
+	public void ANameFoundInARunPopsAndIsShownAfterRestart()
+	{
+		StartClassic();
+		string name = gm.credits.thanks[0].name, other = gm.credits.thanks[1].name;
+		Assert.True(gm.party.IsWordValid(name));
+		Assert.False(Active("creditUnlock"));
 		gm.credits.AddCredit(name);
-		Assert.Equal(1, gm.achievementsManager.GetAchivements().First(a => a.ID == "ACH_CREDIT").value);
+		player.Wait(0.5f);
+		Assert.True(Active("creditUnlock"));
 
 		Start();
-		Assert.True(gm.credits.thanks[0].found);
 		Assert.Equal(1, gm.achievementsManager.GetAchivements().First(a => a.ID == "ACH_CREDIT").value);
 		player.Execute("click credits");
-		Assert.Contains("creditText: " + shown, player.Show());
+		string show = player.Show();
+		Assert.Contains("creditText: " + Shown(name), show);
+		Assert.Contains("creditText: " + Hidden(other), show);
+		player.Execute("click creditsBack");
+		Assert.True(Active("MainMenu"));
 	}
 }

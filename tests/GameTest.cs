@@ -40,11 +40,33 @@ public abstract class GameTest : IDisposable
 		Assert.True(Active("MainMenu"));
 	}
 
+	protected string State => gm.party.fsm.CurrentStateName;
+	protected string Hand => gm.party.letter.GetAllLetters();
+
+	/// <summary>From the menu, a classic run on the easy difficulty with a typed seed, up to the first hand.</summary>
+	protected void StartClassic(string seed = "test1")
+	{
+		ToMainMenu();
+		foreach (var line in new[] { "click play", "click nextDifficulty", "type lepoulet", "click seed", "type " + seed, "click classic", "wait 5", "click next" })
+			player.Execute(line);
+		WaitFor("SetWord");
+	}
+
+	protected void WaitFor(string state) => Assert.True(Engine.RunUntil(() => State == state, 60), $"state {State}, expected {state}");
+
+	/// <summary>Types the word's tiles and validates it.</summary>
+	protected void PlayWord(string word)
+	{
+		player.Execute("type " + word);
+		Assert.Equal(word, gm.party.cases.text);
+		player.Execute("key Return");
+	}
+
 	public virtual void Dispose()
 	{
 		var errors = Debug.errors.ToList();
 		Engine.Reset();
 		Directory.Delete(persistent, true);
-		Assert.Empty(errors);
+		Assert.True(errors.Count == 0, string.Join("\n", errors.Take(3)));
 	}
 }

@@ -30,15 +30,16 @@ namespace UnityEngine
 		public static void Step(float dt = 1 / 60f)
 		{
 			Time.Advance(dt);
-			foreach (var b in behaviours.ToArray())
+			var all = behaviours.ToArray();
+			foreach (var b in all)
 				if (!b.started && b.isActiveAndEnabled) { b.started = true; Messages.Call(b, "Start"); }
-			foreach (var b in behaviours.ToArray())
-				if (b.started && b.isActiveAndEnabled) Messages.Call(b, "Update");
+			foreach (var b in all)
+				if (b.started && Messages.Has(b, "Update") && b.isActiveAndEnabled) Messages.Call(b, "Update");
 			RunInvokes();
 			RunCoroutines(c => c.Ready(false));
 			OnUpdate?.Invoke();
-			foreach (var b in behaviours.ToArray())
-				if (b.started && b.isActiveAndEnabled) Messages.Call(b, "LateUpdate");
+			foreach (var b in all)
+				if (b.started && Messages.Has(b, "LateUpdate") && b.isActiveAndEnabled) Messages.Call(b, "LateUpdate");
 			OnLateUpdate?.Invoke();
 			RunCoroutines(c => c.Ready(true));
 			Input.EndFrame();

@@ -317,15 +317,16 @@ namespace UnityEngine
 	// Calls an engine message (Awake, Update, OnMouseDown...) by name, as the engine does.
 	public static class Messages
 	{
-		static readonly Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
+		static readonly Dictionary<Type, Dictionary<string, MethodInfo>> cache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 		public static MethodInfo Find(Type t, string name)
 		{
-			if (cache.TryGetValue((t, name), out var m)) return m;
+			if (!cache.TryGetValue(t, out var byName)) cache[t] = byName = new Dictionary<string, MethodInfo>();
+			if (byName.TryGetValue(name, out var m)) return m;
 			for (var k = t; k != null && m == null; k = k.BaseType)
 				m = k.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 					.Where(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethodDefinition)
 					.OrderBy(x => x.GetParameters().Length).FirstOrDefault();
-			return cache[(t, name)] = m;
+			return byName[name] = m;
 		}
 		public static bool Has(object target, string name) => Find(target.GetType(), name) != null;
 		public static object Call(object target, string name, object arg = null)

@@ -111,12 +111,14 @@ namespace UnityEngine
 		public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
 		public void SetLocalPositionAndRotation(Vector3 p, Quaternion r) { localPosition = p; localRotation = r; }
 
+		// The object asked is searched whatever its own state; below it, inactive objects are
+		// skipped unless includeInactive.
 		internal IEnumerable<Transform> SelfAndDescendants(bool includeInactive)
 		{
-			if (!includeInactive && !gameObject.activeInHierarchy) yield break;
 			yield return this;
 			foreach (var c in children.ToArray())
-				foreach (var d in c.SelfAndDescendants(includeInactive)) yield return d;
+				if (includeInactive || c.gameObject.activeSelf)
+					foreach (var d in c.SelfAndDescendants(includeInactive)) yield return d;
 		}
 		internal T GetComponentInChildren<T>(bool includeInactive)
 		{
