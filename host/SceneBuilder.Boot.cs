@@ -39,6 +39,8 @@ public partial class SceneBuilder
 	{
 		var tip = Prefab("Tooltip");
 		var tp = Add<TooltipPrefab>(tip);
+		Set(tp, "textMeshPro", Text("tooltipText", tip.transform));
+		Set(tp, "bounds", new Bounds(Vector3.zero, new Vector3(20, 10, 100)));
 		Set(tp, "backgroundPC", Add<PolygonCreator>("background", tip.transform));
 		Set(tp, "backgroundPC2", Add<PolygonCreator>("background2", tip.transform));
 		Set(tp, "targetFollower", Add<TargetFollower>(tip));

@@ -47,7 +47,7 @@ public partial class SceneBuilder
 
 		var bonuses = Add<Bonuses>("bonuses", p.transform, -7, 3);
 		Set(bonuses, "prefab", BonusItemPrefab("bonusCard"));
-		Set(bonuses, "triggers", Enum.GetValues(typeof(BonusSO.Trigger)).Cast<BonusSO.Trigger>().ToList());
+		Set(bonuses, "triggers", Enum.GetValues(typeof(BonusSO.Trigger)).Cast<BonusSO.Trigger>().Where(t => t != BonusSO.Trigger.ONENDROUND).ToList());
 		Set(bonuses, "content", Set(Add<CustomLayout>("owned", bonuses.transform), "orientation", Vector3.down).transform);
 		Set(party, "bonuses", bonuses);
 
@@ -123,7 +123,7 @@ public partial class SceneBuilder
 	{
 		var slot = Prefab("slot");
 		slot.tag = "Case";
-		var cs = Add<CasesScript>(slot);
+		var cs = Set(Add<CasesScript>(slot), "showTooltip", false);
 		Set(cs, "myCollider", Add<BoxCollider2D>(slot));
 		cs.zoneHighlight = Add<ZoneHighlight>("highlight", slot.transform);
 		var insert = Obj("insert", slot.transform, -0.55f, 0);

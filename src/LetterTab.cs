@@ -27,7 +27,7 @@ public class LetterTab : MonoBehaviour
         var list = GameManager.instance.party.letterBag.bag;
         // Sorting by ClassicValue is meant to put equal letters next to each other, since counting
         // below only compares each letter with the previous one.
-        list = list.OrderBy(v => v.ClassicValue).ToList();
+        list = list.OrderBy(v => v.ClassicValue).ThenBy(v => v.points).ToList();
         Dictionary<LetterData, int> lettersInBag = new Dictionary<LetterData, int>();
 
         LetterData currentLetter = null;

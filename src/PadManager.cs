@@ -156,6 +156,10 @@ public class PadManager : MonoBehaviour
 
     PadManagerState state = PadManagerState.NONE;
 
+    // The pad manager sits on the game panel: the run starts and ends with it.
+    void OnEnable() => SetState(PadManagerState.INGAME);
+    void OnDisable() => SetState(PadManagerState.NONE);
+
     public void SetState(PadManagerState newState)
     {
         state = newState;

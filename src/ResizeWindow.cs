@@ -86,5 +86,7 @@ public class ResizeWindow : MonoBehaviour
 		int width = Mathf.RoundToInt(height * aspectRatio);
 
 		Screen.SetResolution(width, height, FullScreenMode.Windowed);
+
+		EventBus<ResizeWindowEvent>.Trigger(new());
 	}
 }

@@ -74,12 +74,12 @@ public class ScreenToClipboard : MonoBehaviour
 		yield return new WaitForEndOfFrame();
         Texture2D fullTexture = ScreenCapture.CaptureScreenshotAsTexture(2);
 
-        // Viewport 0..1 corners mapped to pixels of the 2x capture; start must lie below and left
-        // of end or width and height go negative.
+        // Viewport 0..1 corners mapped to pixels of the 2x capture; start must lie left of end or
+        // the width goes negative. The listed words run downward, so the lower y is the bottom.
         int startX = Mathf.FloorToInt(vpStart.x * fullTexture.width);
-        int startY = Mathf.FloorToInt(vpStart.y * fullTexture.height);
+        int startY = Mathf.FloorToInt(Mathf.Min(vpStart.y, vpEnd.y) * fullTexture.height);
         int endX = Mathf.FloorToInt(vpEnd.x * fullTexture.width);
-        int endY = Mathf.FloorToInt(vpEnd.y * fullTexture.height);
+        int endY = Mathf.FloorToInt(Mathf.Max(vpStart.y, vpEnd.y) * fullTexture.height);
 
         int width = endX - startX;
         int height = endY - startY;

@@ -44,13 +44,13 @@ public class TMP_Tooltip : MonoBehaviour
 
         overLinkIndex = linkIndex;
 
-        string key = text.textInfo.linkInfo[linkIndex].GetLinkText();
+        string id = text.textInfo.linkInfo[linkIndex].GetLinkID();
 
         HideTooltip();
 
         // Links without a translation leave the tooltip hidden.
-        if (Translation.TryGetTrad(key, out string value))
-            ShowTooltip(value);
+        if (Translation.TryGetTrad("tooltip_desc_" + id, out string value))
+            ShowTooltip(Translation.Get("tooltip_title_" + id) + "\n" + value);
     }
 
     private void ShowTooltip(string word)

@@ -16,6 +16,9 @@ public class WordTester : MonoBehaviour
         SetValidity(false, false);
     }
 
+    // The party's dictionary is only read when a run starts: the checker reads the game language's own.
+    private void OnEnable() => (gm.party.wordDictionnary = gm.gameData.languageDB.languages[gm.options.gameLanguage].dictionnary).CreateList();
+
 
     public void OnTextUpdate(string word)
     {

@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class CreditsTests : GameTest
@@ -9,13 +10,15 @@ public class CreditsTests : GameTest
 	[Fact]
 	public void ANameFoundInARunPopsAndIsShownAfterRestart()
 	{
-		StartClassic();
-		string name = gm.credits.thanks[0].name, other = gm.credits.thanks[1].name;
-		Assert.True(gm.party.IsWordValid(name));
+		// This seed's first hand holds the letters of the credited name "brirera".
+		StartClassic("1095");
+		string name = gm.credits.thanks[1].name, other = gm.credits.thanks[0].name;
 		Assert.False(Active("creditUnlock"));
-		gm.credits.AddCredit(name);
-		player.Wait(0.5f);
-		Assert.True(Active("creditUnlock"));
+		PlayWord(name);
+		Assert.True(gm.credits.thanks[1].found);
+		Engine.RunUntil(() => gm.partyData.words.Count > 0, 30);
+		Assert.Equal(name, gm.partyData.words.Last().word);
+		Assert.True(gm.partyData.score > 0);
 
 		Start();
 		Assert.Equal(1, gm.achievementsManager.GetAchivements().First(a => a.ID == "ACH_CREDIT").value);

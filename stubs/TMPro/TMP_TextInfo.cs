@@ -1,5 +1,5 @@
 // Stand-in for TextMeshPro's text info and link look-up: the <link> tags of the raw text are
-// parsed for real; with no layout, no link is ever under the pointer.
+// parsed for real; with no layout, a pointer on the text's position is on its first link.
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -32,6 +32,11 @@ namespace TMPro
 
 	public static class TMP_TextUtilities
 	{
-		public static int FindIntersectingLink(TMP_Text text, Vector3 position, Camera camera) => -1;
+		/// <summary>With no layout, the pointer is on the text's first link when it points at the text's position.</summary>
+		public static int FindIntersectingLink(TMP_Text text, Vector3 position, Camera camera)
+		{
+			if (camera == null || text.textInfo.linkCount == 0) return -1;
+			return Vector2.Distance(camera.WorldToScreenPoint(text.transform.position), position) < 1f ? 0 : -1;
+		}
 	}
 }
