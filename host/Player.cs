@@ -121,6 +121,8 @@ public class Player
 		var codes = keys.Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToArray();
 		foreach (var c in codes.Take(codes.Length - 1)) Input.HoldKey(c);
 		Input.PressKey(codes.Last());
+		if (codes.Last() >= KeyCode.A && codes.Last() <= KeyCode.Z)
+			Input.inputString = ((char)((Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift) ? 'A' : 'a') + (codes.Last() - KeyCode.A))).ToString();
 		Engine.Step(Frame);
 		foreach (var c in codes) Input.ReleaseKey(c);
 		Engine.Step(Frame);

@@ -55,7 +55,8 @@ public partial class SceneBuilder
 		var validate = Button("validate", p.transform, party.OnClickValidate, "game_VALIDATE", KeyCode.Return, 0, -1.5f);
 		Add<ValidateBtnBehavior>(validate.gameObject);
 		party.validateBtn = validate;
-		Add<UndoBtnBehavior>(Button("undo", p.transform, cases.UndoRightLetter, "game_UNDO", KeyCode.Backspace, 3, -1.5f).gameObject);
+		var undo = Set(Button("undo", p.transform, cases.UndoRightLetter, "game_UNDO", KeyCode.Backspace, 3, -1.5f), "blockShift", true);
+		Add<UndoBtnBehavior>(undo.gameObject);
 		Button("undoAll", p.transform, cases.UndoAllLetters, null, KeyCode.Delete, 4, -1.5f);
 		Button("sort", p.transform, party.OrderLetter, "game_SORT", KeyCode.Space, -7, -3);
 		Add<DiscardBtnBehavior>(Button("reroll", p.transform, party.Discard, "game_REROLL", null, 7, -4.5f).gameObject);

@@ -235,6 +235,7 @@ public class PartyManager : MonoBehaviour
     public void LoadGameFromString(string rawString)
     {
         Dictionary<string, string> sg = Json.Deserialize<Dictionary<string, string>>(rawString);
+        MyRandom.Init(sg[RANDOMSEEDKEY], int.Parse(sg[RANDOMINDEXKEY]));
 
         partyData.ClearBonus();
         partyData.LoadDataFromString(sg[PARTYDATAKEY]);

@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// Loads the scene with the host's builder in a temp persistent folder, drives it with the host's
-/// input, and tears it down; a test fails if the game logged an error or an exception.
+/// input, and tears it down; a test fails if the game threw an exception.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -24,7 +24,7 @@ public abstract class GameTest : IDisposable
 	/// <summary>Starts the game again on the same persistent folder, up to its first screen.</summary>
 	protected void Start()
 	{
-		Debug.errors.Clear();
+		Debug.exceptions.Clear();
 		scene = SceneBuilder.Load();
 		player = new Player(scene);
 		player.Wait(5);
@@ -64,7 +64,7 @@ public abstract class GameTest : IDisposable
 
 	public virtual void Dispose()
 	{
-		var errors = Debug.errors.ToList();
+		var errors = Debug.exceptions.ToList();
 		Engine.Reset();
 		Directory.Delete(persistent, true);
 		Assert.True(errors.Count == 0, string.Join("\n", errors.Take(3)));

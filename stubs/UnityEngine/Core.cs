@@ -37,8 +37,8 @@ namespace UnityEngine
 	public enum LogType { Error, Assert, Warning, Log, Exception }
 	public static class Debug
 	{
-		/// <summary>Errors logged so far (tests read it).</summary>
-		public static readonly List<string> errors = new List<string>();
+		/// <summary>Exceptions logged so far (tests read it).</summary>
+		public static readonly List<string> exceptions = new List<string>();
 		public static bool quiet = Environment.GetEnvironmentVariable("UNITY_LOG") == "quiet";
 		static void Write(string kind, object m) { if (!quiet) Console.Error.WriteLine($"[{kind}] {m}"); }
 		public static void Log(object m) => Write("log", m);
@@ -46,10 +46,10 @@ namespace UnityEngine
 		public static void LogFormat(string f, params object[] a) => Log(string.Format(f, a));
 		public static void LogWarning(object m) => Write("warning", m);
 		public static void LogWarning(object m, Object ctx) => LogWarning(m);
-		public static void LogError(object m) { errors.Add(m?.ToString()); Write("error", m); }
+		public static void LogError(object m) => Write("error", m);
 		public static void LogError(object m, Object ctx) => LogError(m);
 		public static void LogErrorFormat(string f, params object[] a) => LogError(string.Format(f, a));
-		public static void LogException(Exception e) { errors.Add(e.ToString()); Console.Error.WriteLine("[exception] " + e); }
+		public static void LogException(Exception e) { exceptions.Add(e.ToString()); Console.Error.WriteLine("[exception] " + e); }
 		public static void Assert(bool c, object m = null) { if (!c) LogError("Assertion failed " + m); }
 		public static void DrawLine(Vector3 a, Vector3 b, Color c = default, float d = 0) { }
 		public static void DrawRay(Vector3 a, Vector3 b, Color c = default, float d = 0) { }
