@@ -21,7 +21,6 @@ public partial class SceneBuilder
 		gm.gameData = data.Get<GameData>("GameData");
 		gm.options = data.Get<OptionsSO>("OptionsSO");
 		gm.partyData = data.Get<PartyData>("PartyData");
-		gm.onlineService = new OnlineService();
 		Add<SoundManager>(go);
 		gm.steam = Add<SteamScript>(go);
 		Add<IRC>(go);

@@ -154,6 +154,14 @@ public class BonusItem : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Hides the tooltip when the card is hidden under the pointer, as OnMouseExit will not fire.
+    /// </summary>
+    private void OnDisable()
+    {
+        OnMouseExit();
+    }
+
     private void OnMouseExit()
     {
         if (myCollider2D != null)

@@ -26,7 +26,7 @@ public class GameManager : MonoBehaviour
     public AchievementsManager achievementsManager;
     public Wordy wordy;
     public SteamScript steam;
-    public OnlineService onlineService;
+    public OnlineService onlineService = new OnlineService();
     public TooltipManager tooltipManager;
     bool _isPause;
 

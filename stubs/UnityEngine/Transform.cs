@@ -120,13 +120,13 @@ namespace UnityEngine
 				if (includeInactive || c.gameObject.activeSelf)
 					foreach (var d in c.SelfAndDescendants(includeInactive)) yield return d;
 		}
-		internal T GetComponentInChildren<T>(bool includeInactive)
+		internal T FindInChildren<T>(bool includeInactive)
 		{
 			foreach (var t in SelfAndDescendants(includeInactive)) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
 			return default;
 		}
-		internal T[] GetComponentsInChildren<T>(bool includeInactive) => SelfAndDescendants(includeInactive).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
-		internal T GetComponentInParent<T>(bool includeInactive)
+		internal T[] FindAllInChildren<T>(bool includeInactive) => SelfAndDescendants(includeInactive).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
+		internal T FindInParent<T>(bool includeInactive)
 		{
 			for (var p = this; p != null; p = p.parentT)
 				if (includeInactive || p.gameObject.activeInHierarchy) { var c = p.gameObject.GetComponent<T>(); if (c != null) return c; }
