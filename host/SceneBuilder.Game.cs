@@ -82,6 +82,7 @@ public partial class SceneBuilder
 		BuildBagPanels(p);
 		BuildTutorial(p);
 		BuildGameExtras(p);
+		BuildTwitch(p);
 		foreach (var field in new[] { "bagPanel", "infoPanel", "bonusListPanel" })
 			if (Get(party, field) == null) Set(party, field, Obj(field, p.transform));
 		if (Get(party, "bonusPanel") == null) Set(party, "bonusPanel", Add<BonusPanel>("bonusPanel", p.transform));
@@ -92,6 +93,7 @@ public partial class SceneBuilder
 	partial void BuildBagPanels(GameObject game);
 	partial void BuildTutorial(GameObject game);
 	partial void BuildGameExtras(GameObject game);
+	partial void BuildTwitch(GameObject game);
 
 	TextMeshPro Counter(string name, Transform parent, string id, float x, float y)
 	{

@@ -7,7 +7,6 @@ using UnityEngine;
 /// </summary>
 public partial class SceneBuilder
 {
-	partial void BuildTwitch(GameObject game);
 	partial void BuildTwitch(GameObject game)
 	{
 		Add<TwitchWordHelper>("twitchWordHelper", game.transform);
