@@ -183,7 +183,6 @@ public class Player
 		if (parts.Length == 0) return "";
 		string arg = parts.Length > 1 ? parts[1] : "";
 		string[] args = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		string output = "";
 		switch (parts[0])
 		{
 			case "click": Click(arg); break;
@@ -200,6 +199,6 @@ public class Player
 			default: return $"unknown command '{parts[0]}'\n";
 		}
 		Wait(settle);
-		return output;
+		return "";
 	}
 }

@@ -76,8 +76,6 @@ namespace UnityEngine
 		public void SetFloat(string n, float v) => floats[n] = v;
 		public float GetFloat(string n) => floats.TryGetValue(n, out var v) ? v : 0;
 		public void Play(string state, int layer = -1, float t = 0) { var s = controller?.states.FirstOrDefault(x => x.name == state); if (s != null) Enter(s); }
-		public void Rebind() { }
-		public void Update(float dt) { }
 		public bool isInitialized => controller != null;
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { stateName = current?.name, normalizedTime = stateTime, length = 1, speed = speed };
 		public string CurrentStateName => current?.name;

@@ -185,7 +185,7 @@ namespace UnityEngine
 		{
 			values = File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath)) : new Dictionary<string, JsonElement>();
 		}
-		static void Put(string key, object v) { if (values == null) Load(); _ = Application.persistentDataPath; values[key] = JsonSerializer.SerializeToElement(v); Save(); }
+		static void Put(string key, object v) { _ = Application.persistentDataPath; values[key] = JsonSerializer.SerializeToElement(v); Save(); }
 		public static void SetInt(string key, int v) => Put(key, v);
 		public static void SetFloat(string key, float v) => Put(key, v);
 		public static void SetString(string key, string v) => Put(key, v);
