@@ -13,8 +13,10 @@ using UnityEngine;
 public class Player
 {
 	public const float Frame = 1 / 60f;
-	public float settle = 1.5f;
+	public float settle = 1f;
 	GameObject hovered;
+	/// <summary>The input field just clicked: its text is selected, so typing replaces it.</summary>
+	TMP_InputField selected;
 	readonly HashSet<GameObject> panels;
 
 	public Player(SceneBuilder scene) { panels = new HashSet<GameObject>(scene.panels); }
@@ -78,6 +80,7 @@ public class Player
 		Input.ReleaseKey(KeyCode.Mouse0);
 		if (go.activeInHierarchy) { Send(go, "OnMouseUp"); Send(go, "OnMouseUpAsButton"); }
 		Engine.Step(Frame);
+		selected = Focused;
 	}
 
 	public void RightClick(string name)
@@ -109,9 +112,9 @@ public class Player
 			if (go.activeInHierarchy) Send(go, "OnMouseDrag");
 			Engine.Step(Frame);
 		}
-		hovered = to;
 		Input.ReleaseKey(KeyCode.Mouse0);
 		if (go.activeInHierarchy) Send(go, "OnMouseUp");
+		PointAt(to);
 		Engine.Step(Frame);
 	}
 
@@ -133,7 +136,8 @@ public class Player
 		foreach (char ch in text)
 		{
 			var field = Focused;
-			if (field != null) field.text += ch;
+			if (field != null) field.text = (field == selected ? "" : field.text) + ch;
+			selected = null;
 			Input.inputString = ch.ToString();
 			if (char.IsLetter(ch) && ch < 128) Input.PressKey(KeyCode.A + (char.ToLowerInvariant(ch) - 'a'));
 			else if (char.IsDigit(ch)) Input.PressKey(KeyCode.Alpha0 + (ch - '0'));
@@ -154,14 +158,16 @@ public class Player
 	/// <summary>The visible texts, grouped by the active panel that holds them.</summary>
 	public string Show()
 	{
-		var sb = new StringBuilder();
+		var sb = new StringBuilder($"screen: {Screen.width}x{Screen.height}\n");
 		string panel = null;
-		foreach (var t in Engine.AllObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<TMP_Text>()))
+		// In the hierarchy's order, as they stand on screen.
+		foreach (var t in Engine.AllObjects.Where(g => g.transform.parent == null && g.activeInHierarchy).SelectMany(g => g.GetComponentsInChildren<TMP_Text>()))
 		{
-			if (!t.enabled || string.IsNullOrWhiteSpace(t.text)) continue;
+			string text = t.text?.Replace("\0", "");
+			if (!t.enabled || string.IsNullOrWhiteSpace(text)) continue;
 			var p = PanelOf(t.transform);
 			if (p != panel) { panel = p; sb.AppendLine($"[{panel}]"); }
-			sb.AppendLine($"  {t.name}: {t.text.Replace("\n", " / ")}");
+			sb.AppendLine($"  {t.name}: {text.Replace("\n", " / ")}");
 		}
 		return sb.ToString();
 	}
@@ -188,17 +194,24 @@ public class Player
 			case "click": Click(arg); break;
 			case "rclick": RightClick(arg); break;
 			case "hover": Hover(arg); break;
-			case "drag": Drag(args[0], args[1]); break;
+			case "drag": Need(args, 2, "drag NAME TARGET"); Drag(args[0], args[1]); break;
 			case "key": Key(arg); break;
 			case "type": Type(arg); break;
-			case "axis": Axis(args[0], float.Parse(args[1], CultureInfo.InvariantCulture)); break;
+			case "axis": Need(args, 2, "axis NAME VALUE"); Axis(args[0], Number(args[1])); break;
 			case "button": Button(arg); break;
-			case "resize": Resize(int.Parse(args[0]), int.Parse(args[1])); break;
-			case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); return "";
+			case "resize": Need(args, 2, "resize WIDTH HEIGHT"); Resize((int)Number(args[0]), (int)Number(args[1])); break;
+			case "wait": Need(args, 1, "wait SECONDS"); Wait(Number(args[0])); return "";
 			case "show": return Show();
 			default: return $"unknown command '{parts[0]}'\n";
 		}
 		Wait(settle);
 		return "";
 	}
+
+	static void Need(string[] args, int count, string usage)
+	{
+		if (args.Length != count) throw new ArgumentException("usage: " + usage);
+	}
+
+	static float Number(string arg) => float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : throw new ArgumentException($"not a number: '{arg}'");
 }

@@ -47,7 +47,7 @@ public partial class SceneBuilder
 
 		var bonuses = Add<Bonuses>("bonuses", p.transform, -7, 3);
 		Set(bonuses, "prefab", BonusItemPrefab("bonusCard"));
-		Set(bonuses, "triggers", Enum.GetValues(typeof(BonusSO.Trigger)).Cast<BonusSO.Trigger>().Where(t => t != BonusSO.Trigger.ONENDROUND).ToList());
+		Set(bonuses, "triggers", Enum.GetValues(typeof(BonusSO.Trigger)).Cast<BonusSO.Trigger>().Where(t => t != BonusSO.Trigger.ONENDROUND && t != BonusSO.Trigger.NULL).ToList());
 		Set(bonuses, "content", Set(Add<CustomLayout>("owned", bonuses.transform), "orientation", Vector3.down).transform);
 		Set(party, "bonuses", bonuses);
 
@@ -58,7 +58,8 @@ public partial class SceneBuilder
 		var undo = Set(Button("undo", p.transform, cases.UndoRightLetter, "game_UNDO", KeyCode.Backspace, 3, -1.5f), "blockShift", true);
 		Add<UndoBtnBehavior>(undo.gameObject);
 		Button("undoAll", p.transform, cases.UndoAllLetters, null, KeyCode.Delete, 4, -1.5f);
-		Button("sort", p.transform, party.OrderLetter, "game_SORT", KeyCode.Space, -7, -3);
+		var sort = Button("sort", p.transform, party.OrderLetter, "game_SORT", KeyCode.Space, -7, -3);
+		Set(Add<OrderButtonTMP>(sort.gameObject), "tmp", Text("sortOrder", sort.transform, "", null, 0, -0.6f));
 		Add<DiscardBtnBehavior>(Button("reroll", p.transform, party.Discard, "game_REROLL", null, 7, -4.5f).gameObject);
 		Set(party, "escapeBtn", Button("menu", p.transform, ui.GoToMainMenu, "game_MENU", KeyCode.Escape, -8, 4.5f));
 
@@ -197,7 +198,7 @@ public partial class SceneBuilder
 		Text("totalLabel", header.transform, "", "game_TOTAL", 0, -1);
 		var content = Obj("words", end.transform);
 		Set(end, "content", content.transform);
-		Set(end, "customLayoutContent", Set(Add<CustomLayout>(content), "orientation", Vector3.down));
+		Set(end, "customLayoutContent", Set(Set(Add<CustomLayout>(content), "orientation", Vector3.down), "space", 0.6f));
 		var w = Prefab("resultWord");
 		var ew = Add<EndItemWord>(w);
 		Set(end, "endItemWord", ew);

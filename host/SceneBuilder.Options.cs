@@ -94,6 +94,7 @@ public partial class SceneBuilder
 		e.AddListener(action);
 		Set(cb, "onChange", e);
 		Text(name + "Label", cb.transform, "", key, 1.5f, 0);
+		Set(cb, "checker", Text(name + "Tick", cb.transform, "[x]").gameObject);
 		return cb;
 	}
 

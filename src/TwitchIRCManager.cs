@@ -24,8 +24,9 @@ public class TwitchIRCManager : MonoBehaviour
     {
         IRC.Instance.Connect();
         IRC.Instance.JoinChannel(channel);
-        // Handlers are added on every Connect call, so connecting twice delivers each message
-        // twice.
+        // Removed first, so connecting again does not deliver each message twice.
+        IRC.Instance.OnChatMessage -= OnChatMessage;
+        IRC.Instance.OnConnectionAlert -= OnConnectionAlert;
         IRC.Instance.OnChatMessage += OnChatMessage;
         IRC.Instance.OnConnectionAlert += OnConnectionAlert;
         this.twitchChannel = channel;

@@ -31,8 +31,12 @@ public class BonusTests : GameTest
 		WaitFor("SetWord");
 		Assert.Equal(2, pd.rounds);
 		Assert.Equal(picked, pd.bonuses.Last().bonus);
-		Assert.Contains("target: 100", player.Show());
-		Assert.Contains("name: " + Translation.Get("bonus_name_" + picked), player.Show());
+		string shown = player.Show();
+		Assert.Contains("target: 100", shown);
+		Assert.Contains("name: " + Translation.Get("bonus_name_" + picked), shown);
+		// The round's hidden life and reroll rewards are no owned cards; empty help slots print nothing.
+		Assert.DoesNotContain("bonus_name_", shown);
+		Assert.DoesNotContain('\0', shown);
 		Assert.Contains(picked + ";", gm.steam.LoadFile("bonuses.dat"));
 	}
 

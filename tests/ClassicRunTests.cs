@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +14,9 @@ public class ClassicRunTests : GameTest
 		player.Execute("type oz");
 		player.Execute("drag tile_e case4");
 		player.Execute("drag tile_s case5");
+		// A dragged tile is left by the pointer: clicking it back and dragging it again goes smoothly.
+		player.Execute("click case5/tile");
+		player.Execute("drag tile_s case5");
 		Assert.Equal("dozes", gm.party.cases.text);
 		var tiles = Enumerable.Range(1, 5).Select(i => Player.Find($"case{i}/tile").GetComponent<LetterScripts>().letterData).ToList();
 		long expected = tiles.Sum(l => l.points) * tiles.Count;
@@ -23,6 +27,17 @@ public class ClassicRunTests : GameTest
 		Assert.Equal(expected, gm.partyData.score);
 		Assert.Contains($"score: {expected}", player.Show());
 		Assert.Equal(2, gm.partyData.lives);
+	}
+
+	[Fact]
+	public void SortShowsItsOrderAndTheHandInIt()
+	{
+		StartClassic();
+		player.Execute("key Space");
+		string shown = player.Show();
+		Assert.Contains("sortOrder: BCDAE", shown);
+		Assert.NotEqual("deegmorsuz", Hand);
+		Assert.StartsWith(Hand, string.Concat(Regex.Matches(shown, "letter: (.)").Select(m => m.Groups[1].Value)));
 	}
 
 	[Fact]

@@ -15,6 +15,7 @@ public class CreditsTests : GameTest
 		string name = gm.credits.thanks[1].name, other = gm.credits.thanks[0].name;
 		Assert.False(Active("creditUnlock"));
 		PlayWord(name);
+		Assert.Contains("creditUnlockLabel: Credits", player.Show());
 		Assert.True(gm.credits.thanks[1].found);
 		Engine.RunUntil(() => gm.partyData.words.Count > 0, 30);
 		Assert.Equal(name, gm.partyData.words.Last().word);

@@ -17,6 +17,8 @@ public class OptionsTests : GameTest
 		player.Execute("click gameLanguageNext");
 		player.Execute("click tabAudio");
 		player.Execute("drag musicVolume musicVolume0");
+		player.Execute("click tabVideo");
+		player.Execute("click fullscreen");
 		int ui = Translation.language;
 		string play = Translation.Get("game_PLAY");
 		player.Execute("click optionsBack");
@@ -36,5 +38,7 @@ public class OptionsTests : GameTest
 		string shown = player.Show();
 		Assert.Contains("gameSpeed: " + Translation.Get("game_FAST"), shown);
 		Assert.Contains("gameLanguageName: " + db.languages[language].languageName, shown);
+		player.Execute("click tabVideo");
+		Assert.Contains("fullscreenTick: [x]", player.Show());
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -19,5 +20,23 @@ public class StartTests : GameTest
 		Assert.Contains("playLabel: " + chosen, player.Show());
 		player.Execute("click play");
 		Assert.True(Active("levelSelect") || Active("LevelSelect"));
+	}
+
+	[Fact]
+	public void AFirstLaunchLeftBeforeSelectPlaysAfterARestart()
+	{
+		Assert.True(Active("LanguageSelection"));
+		Start();
+		StartClassic();
+		Assert.True(gm.party.IsWordValid("dozes"));
+	}
+
+	[Fact]
+	public void AMalformedCommandIsReportedAndTheNextOneRuns()
+	{
+		foreach (var line in new[] { "resize 10", "resize abc 5", "drag play", "wait x", "axis Trigger" })
+			Assert.Throws<ArgumentException>(() => player.Execute(line));
+		player.Execute("click select");
+		Assert.True(Active("MainMenu"));
 	}
 }

@@ -24,6 +24,11 @@ public class SurfaceTests : GameTest
 		Assert.True(Active("checkMark") && !Active("crossMark"));
 		player.Execute("type x");
 		Assert.True(Active("crossMark") && !Active("checkMark"));
+		// A click selects the field's text: typing replaces it.
+		player.Execute("click checker");
+		player.Execute("type house");
+		Assert.True(Active("checkMark"));
+		Assert.Contains("checkerText: house", player.Show());
 	}
 
 	[Fact]
@@ -64,7 +69,7 @@ public class SurfaceTests : GameTest
 		player.Wait(0.3f);
 		Assert.Equal(1000, Screen.width);
 		player.Wait(0.5f);
-		Assert.Equal((1600, 1000), (Screen.width, Screen.height));
+		Assert.Contains("screen: 1600x1000", player.Show());
 		Assert.InRange(Camera.main.orthographicSize, 5.49f, 5.52f);
 
 		player.Execute("resize 2400 1000");
@@ -81,12 +86,22 @@ public class SurfaceTests : GameTest
 			player.Execute(line);
 		Assert.Equal(("ze", "egmorsud"), (gm.party.cases.text, Hand));
 		Assert.True(Active("padCursor"));
-		player.Execute("axis Horizontal -1");
-		player.Execute("button MainBtn");
-		player.Execute("axis Trigger 1");
+		// A held stick moves one step: it is let go before the next push.
+		foreach (var line in new[] { "axis Horizontal 0", "axis Horizontal -1", "button MainBtn", "axis Trigger 1" })
+			player.Execute(line);
 		Assert.Equal(("zed", "gmrseou"), (gm.party.cases.text, Hand));
 		player.Execute("button Validate");
 		Assert.Equal(2, gm.partyData.lives);
+
+		// With the trigger held, the main button discards a tile and Validate rerolls.
+		WaitFor("SetWord");
+		int rerolls = gm.partyData.discard;
+		foreach (var line in new[] { "axis Trigger -1", "axis Horizontal 1", "button MainBtn" })
+			player.Execute(line);
+		Assert.Single(gm.party.discardZone.GetComponentsInChildren<LetterScripts>());
+		foreach (var line in new[] { "button Validate", "axis Trigger 0" })
+			player.Execute(line);
+		Assert.Equal(rerolls - 1, gm.partyData.discard);
 	}
 
 	[Fact]
@@ -109,7 +124,7 @@ public class SurfaceTests : GameTest
 		player.Execute("click debugLives");
 		player.Execute("type 1");
 		player.Execute("click debugLivesSet");
-		Assert.Equal(71, gm.partyData.lives);
+		Assert.Equal(1, gm.partyData.lives);
 		player.Execute("click debugLoad");
 		Assert.Equal((40, 7, "act"), ((int)gm.partyData.score, gm.partyData.lives, Hand));
 		player.Execute("key Quote");

@@ -6,7 +6,7 @@ public class TutorialTests : GameTest
 	void StartTutoRun()
 	{
 		ToMainMenu();
-		foreach (var line in new[] { "click play", "type lepoulet", "click seed", "type test1", "click classic", "wait 5" })
+		foreach (var line in new[] { "click play", "type lepoulet", "click seed", "type test1", "click classic", "wait 6" })
 			player.Execute(line);
 	}
 

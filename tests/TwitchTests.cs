@@ -34,6 +34,13 @@ public class TwitchTests : GameTest
 		Environment.SetEnvironmentVariable("TWITCH_IRC_PORT", ((IPEndPoint)server.LocalEndpoint).Port.ToString());
 	}
 
+	TcpClient Accept()
+	{
+		var accept = server.AcceptTcpClientAsync();
+		Assert.True(accept.Wait(5000));
+		return accept.Result;
+	}
+
 	void Chat(string login, string message) => toGame.WriteLine($":{login}!{login}@{login}.tmi.twitch.tv PRIVMSG #mychan :{message}");
 
 	string HelpLetters() => string.Concat(Enumerable.Range(1, 9).Select(i => Player.Find($"case{i}/helpLetter").GetComponent<TextMeshPro>().text.Trim('\0')));
@@ -43,11 +50,11 @@ public class TwitchTests : GameTest
 	{
 		Listen();
 		ToMainMenu();
-		foreach (var line in new[] { "click options", "click tabTwitch", "click twitchChannel", "type MyChan", "click twitchToggle" })
+		// A first toggle with no channel, turned off again: connecting once more must not count each chat line twice.
+		foreach (var line in new[] { "click options", "click tabTwitch", "click twitchToggle", "click twitchToggle", "click twitchChannel", "type MyChan", "click twitchToggle" })
 			player.Execute(line);
-		var accept = server.AcceptTcpClientAsync();
-		Assert.True(accept.Wait(5000));
-		var client = accept.Result;
+		Accept().Dispose();
+		var client = Accept();
 		client.ReceiveTimeout = 5000;
 		fromGame = new StreamReader(client.GetStream());
 		toGame = new StreamWriter(client.GetStream(), new UTF8Encoding(false)) { NewLine = "\r\n", AutoFlush = true };
@@ -65,9 +72,10 @@ public class TwitchTests : GameTest
 		Chat("bob", "r");
 		Chat("bob", "gedorz");
 		Chat("ann", "smudge");
+		Chat("cat", "smudge");
 		Until(() => player.Show().Contains("1 " + Translation.Get("game_VALIDWORD")));
 		player.Execute("click twitchWord");
-		Assert.Contains(string.Format(Translation.Get("game_TWITCH_PROPOSAL"), "<color=#000>ann</color>", 0, "SMUDGE"), player.Show());
+		Assert.Contains(string.Format(Translation.Get("game_TWITCH_PROPOSAL"), "<color=#000>ann</color>", 1, "SMUDGE"), player.Show());
 		Assert.Equal("smudge", HelpLetters());
 
 		PlayWord("smudge");

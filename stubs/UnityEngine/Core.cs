@@ -108,13 +108,15 @@ namespace UnityEngine
 		public static void HoldKey(KeyCode k) => held.Add(k);
 		public static void ReleaseKey(KeyCode k) { if (held.Remove(k)) up.Add(k); }
 		public static void PressButton(string name) => buttonsDown.Add(name);
+		/// <summary>An axis keeps its value until set again, as a held stick or trigger does.</summary>
 		public static void SetAxis(string name, float v) => axes[name] = v;
 		internal static void EndFrame()
 		{
 			foreach (var k in down.ToArray()) if (k < KeyCode.Mouse0) held.Remove(k);
-			down.Clear(); up.Clear(); buttonsDown.Clear(); axes.Clear();
+			down.Clear(); up.Clear(); buttonsDown.Clear();
 			inputString = ""; mouseScrollDelta = Vector2.zero;
 		}
+		internal static void Reset() { EndFrame(); axes.Clear(); }
 	}
 
 	public enum CursorLockMode { None, Locked, Confined }
@@ -132,7 +134,8 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int width = 1920, height = 1080;
-		public static bool fullScreen;
+		/// <summary>Kept in PlayerPrefs, as the engine keeps the window mode between starts.</summary>
+		public static bool fullScreen { get => PlayerPrefs.GetInt("Screenmanager Fullscreen mode") == 1; set => PlayerPrefs.SetInt("Screenmanager Fullscreen mode", value ? 1 : 0); }
 		public static FullScreenMode fullScreenMode = FullScreenMode.Windowed;
 		public static float dpi => 96;
 		public static Resolution currentResolution => new Resolution { width = 1920, height = 1080, refreshRate = 60 };

@@ -98,7 +98,7 @@ namespace UnityEngine
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear();
 			OnReset?.Invoke();
 			Time.Reset();
-			Input.EndFrame();
+			Input.Reset();
 		}
 
 		public static IEnumerable<GameObject> AllObjects => objects.Where(o => !o.destroyed);
