@@ -11,9 +11,9 @@ using UnityEngine;
 namespace DG.Tweening
 {
 	public delegate void TweenCallback();
-	public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo, InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce }
-	public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-	public enum AxisConstraint { None = 0, X = 2, Y = 4, Z = 8, W = 16 }
+	public enum Ease { Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InElastic, OutElastic, InOutElastic }
+	public enum RotateMode { Fast, FastBeyond360 }
+	public enum AxisConstraint { None = 0, X = 2, Y = 4 }
 	public enum ShakeRandomnessMode { Full, Harmonic }
 
 	public abstract class Tween
@@ -299,13 +299,7 @@ namespace DG.Tweening.Core.Easing
 				case 0: return 1 - (float)Math.Cos(t * Math.PI / 2);
 				case 1: return t * t;
 				case 2: return t * t * t;
-				case 3: return t * t * t * t;
-				case 4: return t * t * t * t * t;
-				case 5: return t <= 0 ? 0 : (float)Math.Pow(2, 10 * t - 10);
-				case 6: return 1 - (float)Math.Sqrt(Math.Max(0, 1 - t * t));
-				case 7: return 1 - OutElastic(1 - t);
-				case 8: return t * t * ((Overshoot + 1) * t - Overshoot);
-				default: return 1 - OutBounce(1 - t);
+				default: return 1 - OutElastic(1 - t);
 			}
 		}
 
@@ -316,16 +310,6 @@ namespace DG.Tweening.Core.Easing
 			double s = p / (2 * Math.PI) * Math.Asin(1 / Overshoot);
 			return (float)(Overshoot * Math.Pow(2, -10 * t) * Math.Sin((t - s) * 2 * Math.PI / p) + 1);
 		}
-
-		static float OutBounce(float t)
-		{
-			const float k = 7.5625f, d = 2.75f;
-			if (t < 1 / d) return k * t * t;
-			if (t < 2 / d) { t -= 1.5f / d; return k * t * t + 0.75f; }
-			if (t < 2.5f / d) { t -= 2.25f / d; return k * t * t + 0.9375f; }
-			t -= 2.625f / d;
-			return k * t * t + 0.984375f;
-		}
 	}
 }
 
@@ -334,6 +318,6 @@ namespace DG.Tweening.Plugins.Options
 	public struct NoOptions { }
 	public struct FloatOptions { }
 	public struct VectorOptions { public AxisConstraint axisConstraint; }
-	public struct ColorOptions { public bool alphaOnly; }
-	public struct QuaternionOptions { public RotateMode rotateMode; }
+	public struct ColorOptions { }
+	public struct QuaternionOptions { }
 }

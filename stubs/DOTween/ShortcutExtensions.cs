@@ -35,7 +35,6 @@ namespace DG.Tweening
 		public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
 		{
 			var t = new TweenerCore<Quaternion, Vector3, QuaternionOptions>(target, duration, () => target.localEulerAngles, v => SetEuler(target, v), endValue, DOTween.OpsV3);
-			t.plugOptions.rotateMode = mode;
 			if (mode == RotateMode.Fast)
 				t.onStartup = c => c.endValue = c.startValue + new Vector3(Mathf.DeltaAngle(c.startValue.x, c.endValue.x), Mathf.DeltaAngle(c.startValue.y, c.endValue.y), Mathf.DeltaAngle(c.startValue.z, c.endValue.z));
 			return t;
@@ -60,11 +59,7 @@ namespace DG.Tweening
 			new TweenerCore<float, float, FloatOptions>(target, duration, () => target.GetFloat(property), f => target.SetFloat(property, f), endValue, DOTween.OpsF);
 
 		/// <summary>TextMeshPro module: tweens only the alpha of the text's color.</summary>
-		public static TweenerCore<Color, Color, ColorOptions> DOFade(this TMP_Text target, float endValue, float duration)
-		{
-			var t = new TweenerCore<Color, Color, ColorOptions>(target, duration, () => target.color, c => target.color = new Color(target.color.r, target.color.g, target.color.b, c.a), new Color(0, 0, 0, endValue), DOTween.OpsC);
-			t.plugOptions.alphaOnly = true;
-			return t;
-		}
+		public static TweenerCore<Color, Color, ColorOptions> DOFade(this TMP_Text target, float endValue, float duration) =>
+			new TweenerCore<Color, Color, ColorOptions>(target, duration, () => target.color, c => target.color = new Color(target.color.r, target.color.g, target.color.b, c.a), new Color(0, 0, 0, endValue), DOTween.OpsC);
 	}
 }

@@ -7,7 +7,6 @@ namespace FMOD
 	public enum RESULT
 	{
 		OK,
-		ERR_EVENT_NOTFOUND,
 	}
 }
 
@@ -16,7 +15,6 @@ namespace FMOD.Studio
 	public enum STOP_MODE
 	{
 		ALLOWFADEOUT,
-		IMMEDIATE,
 	}
 
 	public class System
@@ -27,11 +25,6 @@ namespace FMOD.Studio
 		{
 			parameters[name] = value;
 			return RESULT.OK;
-		}
-
-		public RESULT getParameterByName(string name, out float value)
-		{
-			return parameters.TryGetValue(name, out value) ? RESULT.OK : RESULT.ERR_EVENT_NOTFOUND;
 		}
 	}
 

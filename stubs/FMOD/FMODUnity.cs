@@ -6,10 +6,7 @@ using UnityEngine;
 namespace FMODUnity
 {
 	[Serializable]
-	public struct EventReference
-	{
-		public string Path;
-	}
+	public struct EventReference { }
 
 	public static class RuntimeManager
 	{

@@ -4,8 +4,6 @@ namespace GameAnalyticsSDK
 {
 	public enum GAProgressionStatus
 	{
-		Undefined,
-		Start,
 		Complete,
 		Fail,
 	}

@@ -68,11 +68,11 @@ namespace Steamworks
 		public static SteamAPICall_t UploadLeaderboardScore(SteamLeaderboard_t hSteamLeaderboard, ELeaderboardUploadScoreMethod eLeaderboardUploadScoreMethod, int nScore, int[] pScoreDetails, int cScoreDetailsCount)
 		{
 			var board = Board(hSteamLeaderboard);
-			var result = new LeaderboardScoreUploaded_t { m_hSteamLeaderboard = hSteamLeaderboard, m_nScore = nScore };
+			var result = new LeaderboardScoreUploaded_t { m_nScore = nScore };
 			if (board == null) return SteamCalls.Post(result);
 			var mine = board.entries.Find(e => e.user == SteamLocal.LocalUser);
 			result.m_nGlobalRankPrevious = mine == null ? 0 : SteamLocal.Ranked(board).IndexOf(mine) + 1;
-			if (mine == null || eLeaderboardUploadScoreMethod != ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest || SteamLocal.Better(board, nScore, mine.score))
+			if (mine == null || nScore > mine.score)
 			{
 				if (mine == null) board.entries.Add(mine = new SteamLocal.Entry { user = SteamLocal.LocalUser, name = SteamLocal.LocalName });
 				mine.score = nScore;
@@ -80,13 +80,12 @@ namespace Steamworks
 				result.m_bScoreChanged = 1;
 				SteamLocal.Save();
 			}
-			result.m_bSuccess = 1;
 			result.m_nGlobalRankNew = SteamLocal.Ranked(board).IndexOf(mine) + 1;
 			return SteamCalls.Post(result);
 		}
 
-		/// <summary>Global: ranks nRangeStart..nRangeEnd; around the user: that offset around his rank;
-		/// friends: the local player only (his own friend), with his global rank.</summary>
+		/// <summary>Global: ranks nRangeStart..nRangeEnd; friends: the local player only (his own
+		/// friend), with his global rank.</summary>
 		public static SteamAPICall_t DownloadLeaderboardEntries(SteamLeaderboard_t hSteamLeaderboard, ELeaderboardDataRequest eLeaderboardDataRequest, int nRangeStart, int nRangeEnd)
 		{
 			var rows = new List<(LeaderboardEntry_t, int[])>();
@@ -94,18 +93,16 @@ namespace Steamworks
 			if (board != null)
 			{
 				var ranked = SteamLocal.Ranked(board);
-				int me = ranked.FindIndex(e => e.user == SteamLocal.LocalUser) + 1;
 				for (int rank = 1; rank <= ranked.Count; rank++)
 				{
 					var e = ranked[rank - 1];
 					bool take = eLeaderboardDataRequest switch
 					{
 						ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal => rank >= nRangeStart && rank <= nRangeEnd,
-						ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobalAroundUser => me > 0 && rank >= me + nRangeStart && rank <= me + nRangeEnd,
 						_ => e.user == SteamLocal.LocalUser,
 					};
 					if (take)
-						rows.Add((new LeaderboardEntry_t { m_steamIDUser = new CSteamID(e.user), m_nGlobalRank = rank, m_nScore = e.score, m_cDetails = e.details.Length }, e.details));
+						rows.Add((new LeaderboardEntry_t { m_steamIDUser = new CSteamID(e.user), m_nGlobalRank = rank, m_nScore = e.score }, e.details));
 				}
 			}
 			ulong id = nextDownload++;

@@ -68,15 +68,7 @@ namespace Steamworks
 		}
 		internal static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data, options));
 
-		internal static bool Better(Board b, int score, int than) =>
-			b.sort == ELeaderboardSortMethod.k_ELeaderboardSortMethodAscending ? score < than : score > than;
-
-		/// <summary>Sorts the board per its sort method (ties keep their order) and returns the ranked entries.</summary>
-		internal static List<Entry> Ranked(Board b)
-		{
-			if (b.sort == ELeaderboardSortMethod.k_ELeaderboardSortMethodAscending) return b.entries.OrderBy(e => e.score).ToList();
-			if (b.sort == ELeaderboardSortMethod.k_ELeaderboardSortMethodDescending) return b.entries.OrderByDescending(e => e.score).ToList();
-			return b.entries.ToList();
-		}
+		/// <summary>Sorts the board best score first (ties keep their order) and returns the ranked entries.</summary>
+		internal static List<Entry> Ranked(Board b) => b.entries.OrderByDescending(e => e.score).ToList();
 	}
 }

@@ -2,7 +2,6 @@
 // "initialized" here, the Steamworks stand-ins being a local service.
 using UnityEngine;
 
-[DisallowMultipleComponent]
 public class SteamManager : MonoBehaviour
 {
 	public static bool Initialized => true;

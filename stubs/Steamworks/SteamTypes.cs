@@ -25,13 +25,12 @@ namespace Steamworks
 	{
 		public ulong m_SteamID;
 		public CSteamID(ulong id) { m_SteamID = id; }
-		public override string ToString() => m_SteamID.ToString();
 	}
 
-	public enum ELeaderboardDataRequest { k_ELeaderboardDataRequestGlobal = 0, k_ELeaderboardDataRequestGlobalAroundUser = 1, k_ELeaderboardDataRequestFriends = 2, k_ELeaderboardDataRequestUsers = 3 }
-	public enum ELeaderboardSortMethod { k_ELeaderboardSortMethodNone = 0, k_ELeaderboardSortMethodAscending = 1, k_ELeaderboardSortMethodDescending = 2 }
-	public enum ELeaderboardDisplayType { k_ELeaderboardDisplayTypeNone = 0, k_ELeaderboardDisplayTypeNumeric = 1, k_ELeaderboardDisplayTypeTimeSeconds = 2, k_ELeaderboardDisplayTypeTimeMilliSeconds = 3 }
-	public enum ELeaderboardUploadScoreMethod { k_ELeaderboardUploadScoreMethodNone = 0, k_ELeaderboardUploadScoreMethodKeepBest = 1, k_ELeaderboardUploadScoreMethodForceUpdate = 2 }
+	public enum ELeaderboardDataRequest { k_ELeaderboardDataRequestGlobal = 0, k_ELeaderboardDataRequestFriends = 2 }
+	public enum ELeaderboardSortMethod { k_ELeaderboardSortMethodDescending = 2 }
+	public enum ELeaderboardDisplayType { k_ELeaderboardDisplayTypeNumeric = 1 }
+	public enum ELeaderboardUploadScoreMethod { k_ELeaderboardUploadScoreMethodKeepBest = 1 }
 
 	public struct LeaderboardFindResult_t
 	{
@@ -40,8 +39,6 @@ namespace Steamworks
 	}
 	public struct LeaderboardScoreUploaded_t
 	{
-		public byte m_bSuccess;
-		public SteamLeaderboard_t m_hSteamLeaderboard;
 		public int m_nScore;
 		public byte m_bScoreChanged;
 		public int m_nGlobalRankNew;
@@ -58,7 +55,6 @@ namespace Steamworks
 		public CSteamID m_steamIDUser;
 		public int m_nGlobalRank;
 		public int m_nScore;
-		public int m_cDetails;
 	}
 
 	/// <summary>Receives the result of one API call, on a frame after the call was made.</summary>

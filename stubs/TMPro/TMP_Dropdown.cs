@@ -9,8 +9,6 @@ namespace TMPro
 		public class OptionData
 		{
 			public string text;
-			public OptionData() { }
-			public OptionData(string text) { this.text = text; }
 		}
 
 		public List<OptionData> options = new List<OptionData>();

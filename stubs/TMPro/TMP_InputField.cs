@@ -8,14 +8,10 @@ namespace TMPro
 	public class TMP_InputField : MonoBehaviour
 	{
 		public class OnChangeEvent : UnityEvent<string> { }
-		public class SubmitEvent : UnityEvent<string> { }
 
 		string textValue = "";
 		public TMP_Text textComponent;
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
-		public SubmitEvent onEndEdit = new SubmitEvent();
-		public SubmitEvent onSubmit = new SubmitEvent();
-		public bool isFocused { get; private set; }
 
 		public string text
 		{
@@ -33,14 +29,6 @@ namespace TMPro
 		{
 			textValue = value ?? "";
 			if (textComponent != null) textComponent.text = textValue;
-		}
-
-		public void ActivateInputField() => isFocused = true;
-		public void DeactivateInputField()
-		{
-			if (!isFocused) return;
-			isFocused = false;
-			onEndEdit.Invoke(textValue);
 		}
 	}
 }

@@ -8,9 +8,8 @@ namespace TMPro
 {
 	public struct TMP_LinkInfo
 	{
-		internal string id, linkText;
+		internal string id;
 		public string GetLinkID() => id;
-		public string GetLinkText() => linkText;
 	}
 
 	public class TMP_TextInfo
@@ -19,13 +18,12 @@ namespace TMPro
 		public int linkCount => linkInfo.Length;
 
 		static readonly Regex link = new Regex("<link=\"?([^\">]*)\"?>(.*?)</link>", RegexOptions.Singleline);
-		static readonly Regex tag = new Regex("<[^>]*>");
 
 		internal TMP_TextInfo(string text)
 		{
 			var list = new List<TMP_LinkInfo>();
 			foreach (Match m in link.Matches(text))
-				list.Add(new TMP_LinkInfo { id = m.Groups[1].Value, linkText = tag.Replace(m.Groups[2].Value, "") });
+				list.Add(new TMP_LinkInfo { id = m.Groups[1].Value });
 			linkInfo = list.ToArray();
 		}
 	}

@@ -31,10 +31,6 @@ namespace Lexone.UnityTwitchChat
 	{
 		public static IRC Instance { get; private set; }
 
-		/// <summary>Login; with no oauth token the client logs in anonymously (justinfan&lt;number&gt;).</summary>
-		public string username = "";
-		public string oauth = "";
-
 		public event Action<Chatter> OnChatMessage;
 		public event Action<IRCReply> OnConnectionAlert;
 
@@ -72,16 +68,11 @@ namespace Lexone.UnityTwitchChat
 
 		void Alert(IRCReply reply) => events.Enqueue(() => OnConnectionAlert?.Invoke(reply));
 
-		/// <summary>Starts connecting and logging in; lines sent before the login go out right after it.</summary>
+		/// <summary>Starts connecting and logging in anonymously (justinfan&lt;number&gt;); lines sent before the login go out right after it.</summary>
 		public void Connect()
 		{
 			if (thread != null && thread.IsAlive) return;
-			if (!string.IsNullOrEmpty(oauth) && string.IsNullOrEmpty(username))
-			{
-				Alert(IRCReply.MISSING_LOGIN_INFO);
-				return;
-			}
-			nick = string.IsNullOrEmpty(oauth) ? "justinfan" + System.Random.Shared.Next(1000, 90000) : username.ToLower();
+			nick = "justinfan" + System.Random.Shared.Next(1000, 90000);
 			stopping = false;
 			var c = client = new TcpClient();
 			thread = new Thread(() => Run(c)) { IsBackground = true, Name = "IRC" };
@@ -138,7 +129,6 @@ namespace Lexone.UnityTwitchChat
 					if (stopping) return;
 					w = writer = new StreamWriter(stream, new UTF8Encoding(false)) { NewLine = "\r\n", AutoFlush = true };
 					w.WriteLine("CAP REQ :twitch.tv/tags twitch.tv/commands");
-					if (!string.IsNullOrEmpty(oauth)) w.WriteLine("PASS " + (oauth.StartsWith("oauth:") ? oauth : "oauth:" + oauth));
 					w.WriteLine("NICK " + nick);
 					foreach (var line in outbox) w.WriteLine(line);
 					outbox.Clear();
@@ -196,9 +186,6 @@ namespace Lexone.UnityTwitchChat
 					break;
 				case "PART":
 					if (login == nick && args.Length > 1) joined.Remove(args[1].ToLower());
-					break;
-				case "NOTICE":
-					if (trailing != null && (trailing.Contains("authentication failed") || trailing.Contains("Improperly formatted auth"))) Alert(IRCReply.BAD_LOGIN);
 					break;
 			}
 		}
