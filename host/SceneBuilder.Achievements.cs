@@ -10,13 +10,7 @@ public partial class SceneBuilder
 		Text("achievementsTitle", p.transform, "", "game_ACHIVEMENTS", 0, 4.5f);
 		Button("achievementsBack", p.transform, ui.GoToMainMenu, "game_BACKTOMENU", KeyCode.Escape, -7, 4.5f);
 
-		var window = Obj("achievementsScroll", p.transform);
-		var box = Add<BoxCollider2D>(window);
-		box.size = new Vector2(16, 8);
-		var content = Obj("achievementsContent", window.transform);
-		var scroll = Add<ScrollContent>(window);
-		Set(scroll, "scroller", content.transform);
-		Set(scroll, "boxCollider2D", box);
+		var (scroll, content) = ScrollWindow("achievementsScroll", p.transform, 8, "achievementsContent");
 		Set(panel, "scroller", scroll);
 		Set(panel, "content1", Column("achievementsColumn1", content.transform, -4));
 		Set(panel, "content2", Column("achievementsColumn2", content.transform, 4));

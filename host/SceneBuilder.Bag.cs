@@ -68,10 +68,7 @@ public partial class SceneBuilder
 		var item = Prefab("bagLetter");
 		Add<BoxCollider2D>(item);
 		var lib = Add<LetterInBagPrefab>(item);
-		var visual = Add<LetterVisual>("visual", item.transform);
-		Set(visual, "letterTMP", Text("letter", visual.transform));
-		Set(visual, "valueTMP", Text("points", visual.transform, "", null, 0.3f, -0.3f));
-		Set(lib, "letterVisual", visual);
+		Set(lib, "letterVisual", Visual(item.transform));
 		Set(lib, "number", Text("count", item.transform, "", null, 0, -0.6f));
 		Set(lib, "tooltip", Add<Tooltip>(item));
 		Set(tab, "letterInBag", lib);
@@ -82,14 +79,8 @@ public partial class SceneBuilder
 	GameObject BonusTab(string name, Transform parent, BonusItem card)
 	{
 		var tab = Add<BonusTab>(name, parent);
-		var window = Obj(name + "Window", tab.transform);
-		var box = Add<BoxCollider2D>(window);
-		box.size = new Vector2(16, 7);
-		var content = Obj(name + "Content", window.transform, 0, 3);
+		var (scroll, content) = ScrollWindow(name + "Window", tab.transform, 7, name + "Content", 3);
 		Set(Set(Add<CustomLayout>(content), "space", 1.5f), "orientation", Vector3.down);
-		var scroll = Add<ScrollContent>(window);
-		Set(scroll, "scroller", content.transform);
-		Set(scroll, "boxCollider2D", box);
 		scroll.start = Obj(name + "Start", content.transform).transform;
 		scroll.end = Obj(name + "End", content.transform).transform;
 		Set(tab, "contentBonuses", content.transform);

@@ -10,16 +10,10 @@ public partial class SceneBuilder
 		Text("creditsTitle", p.transform, "", "game_CREDITS", 0, 4.5f);
 		Button("creditsBack", p.transform, ui.GoToMainMenu, "game_BACKTOMENU", KeyCode.Escape, -7, 4.5f);
 
-		var window = Obj("creditsScroll", p.transform);
-		var box = Add<BoxCollider2D>(window);
-		box.size = new Vector2(16, 8);
-		var content = Obj("creditsContent", window.transform, 0, 3);
+		var (scroll, content) = ScrollWindow("creditsScroll", p.transform, 8, "creditsContent", 3);
 		var special = Obj("creditsSpecial", content.transform);
 		var early = Obj("creditsEarly", content.transform, 0, -5);
 		var thanks = Obj("creditsThanks", content.transform, 0, -10);
-		var scroll = Add<ScrollContent>(window);
-		Set(scroll, "scroller", content.transform);
-		Set(scroll, "boxCollider2D", box);
 		Set(scroll, "autoscroll", true);
 		scroll.start = content.transform;
 		scroll.end = Obj("creditsEnd", content.transform, 0, -20).transform;

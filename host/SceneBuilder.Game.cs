@@ -114,10 +114,7 @@ public partial class SceneBuilder
 		Set(li, "letterScripts", ls);
 		Set(ls, "letterInteractor", li);
 		ls.tooltip = Add<Tooltip>(tile);
-		var visual = Add<LetterVisual>("visual", tile.transform);
-		Set(visual, "letterTMP", Text("letter", visual.transform));
-		Set(visual, "valueTMP", Text("points", visual.transform, "", null, 0.3f, -0.3f));
-		Set(ls, "letterVisual", visual);
+		Set(ls, "letterVisual", Visual(tile.transform));
 		return ls;
 	}
 

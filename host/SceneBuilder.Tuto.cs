@@ -19,10 +19,7 @@ public partial class SceneBuilder
 
 		var reward = Add<TutoReward>("tutoReward", game.transform);
 		Set(reward, "background", Add<Rectangle>("rewardBackground", reward.transform));
-		var visual = Add<LetterVisual>("rewardLetter", reward.transform);
-		Set(visual, "letterTMP", Text("rewardLetterText", visual.transform));
-		Set(visual, "valueTMP", Text("rewardLetterPoints", visual.transform, "", null, 0.3f, -0.3f));
-		Set(reward, "letterVisual", visual);
+		Set(reward, "letterVisual", Visual(reward.transform, "rewardLetter", "rewardLetterText", "rewardLetterPoints"));
 		Set(reward, "title", Text("rewardTitle", reward.transform));
 		Set(reward, "subtitle", Text("rewardSubtitle", reward.transform));
 		Set(reward, "description", Text("rewardDesc", reward.transform));

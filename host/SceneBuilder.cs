@@ -115,6 +115,28 @@ public partial class SceneBuilder
 		return p;
 	}
 
+	/// <summary>A scroll window 16 wide: its collider box and a ScrollContent that scrolls the content object.</summary>
+	static (ScrollContent scroll, GameObject content) ScrollWindow(string name, Transform parent, float height, string contentName, float contentY = 0)
+	{
+		var window = Obj(name, parent);
+		var box = Add<BoxCollider2D>(window);
+		box.size = new Vector2(16, height);
+		var content = Obj(contentName, window.transform, 0, contentY);
+		var scroll = Add<ScrollContent>(window);
+		Set(scroll, "scroller", content.transform);
+		Set(scroll, "boxCollider2D", box);
+		return (scroll, content);
+	}
+
+	/// <summary>A tile's look: a LetterVisual with its letter text and its points text.</summary>
+	static LetterVisual Visual(Transform parent, string name = "visual", string letter = "letter", string points = "points")
+	{
+		var visual = Add<LetterVisual>(name, parent);
+		Set(visual, "letterTMP", Text(letter, visual.transform));
+		Set(visual, "valueTMP", Text(points, visual.transform, "", null, 0.3f, -0.3f));
+		return visual;
+	}
+
 	// ---- the scene stand-in ----
 
 	static readonly Assembly engineTypes = typeof(GameObject).Assembly;
