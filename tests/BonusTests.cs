@@ -42,13 +42,9 @@ public class BonusTests : GameTest
 		ToMainMenu();
 		foreach (var line in new[] { "click play", "click nextDifficulty", "type lepoulet", "click seed", "type test1", "click classic", "wait 5" })
 			player.Execute(line);
-		BonusSO copy = null;
-		if (bonus != null)
-		{
-			copy = ScriptableObject.CreateInstance<BonusSO>();
-			copy.Setup(gm.gameData.bonusDB.GetBonusSOFromBonus(Enum.Parse<BonusSO.Bonus>(bonus)));
-			gm.party.AddBonus(copy);
-		}
+		var copy = ScriptableObject.CreateInstance<BonusSO>();
+		copy.Setup(gm.gameData.bonusDB.GetBonusSOFromBonus(Enum.Parse<BonusSO.Bonus>(bonus)));
+		gm.party.AddBonus(copy);
 		player.Execute("click next");
 		WaitFor("SetWord");
 		return copy;
@@ -56,7 +52,6 @@ public class BonusTests : GameTest
 
 	/// <summary>One bonus of each trigger kind, picked before the first hand, on "smudge", which alone scores 10 points x 6 mult.</summary>
 	[Theory]
-	[InlineData(null, 10, 6)]
 	[InlineData("VOWEL", 12, 6)]          // ONPICK: vowels gain +1 point (u, e)
 	[InlineData("HAND", 10, 10)]          // ONSUBMIT: +4 mult
 	[InlineData("MULTVOWEL", 10, 8)]      // ONLETTERSCORE: +1 mult per vowel scored

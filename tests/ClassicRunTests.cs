@@ -1,5 +1,4 @@
 using System.Linq;
-using UnityEngine;
 using Xunit;
 
 public class ClassicRunTests : GameTest
@@ -34,24 +33,5 @@ public class ClassicRunTests : GameTest
 		player.Execute("key Return");
 		Assert.Equal("SetWord", State);
 		Assert.Equal(3, gm.partyData.lives);
-	}
-
-	[Fact]
-	public void WordsUntilTheLivesRunOutEndTheRun()
-	{
-		StartClassic();
-		while (State != "GameOver")
-		{
-			WaitFor("SetWord");
-			string hand = Hand;
-			var word = hand.SelectMany((a, i) => hand.Where((b, j) => j != i).Select(b => $"{a}{b}")).First(w => gm.party.IsWordValid(w));
-			PlayWord(word);
-			Engine.RunUntil(() => State == "SetWord" || State == "GameOver", 60);
-		}
-		player.Wait(5);
-		Assert.True(Active("results"));
-		Assert.Equal(gm.partyData.words.Count, gm.partyData.words.Count(w => w.points > 0));
-		player.Execute("click end");
-		Assert.False(Active("Game"));
 	}
 }

@@ -18,6 +18,6 @@ public class StartTests : GameTest
 		Assert.True(Active("MainMenu"));
 		Assert.Contains("playLabel: " + chosen, player.Show());
 		player.Execute("click play");
-		Assert.True(Active("levelSelect") || Active("LevelSelect"));
+		Assert.True(Active("LevelSelect"));
 	}
 }

@@ -37,6 +37,8 @@ public class SurfaceTests : GameTest
 		}
 		WaitFor("GameOver");
 		player.Wait(5);
+		Assert.True(Active("results"));
+		Assert.Equal(new[] { ("dog", 15L), ("pat", 15L), ("sum", 15L) }, gm.partyData.words.Select(w => (w.word, w.points)));
 		var cam = Camera.main;
 		float size = cam.orthographicSize;
 		player.Execute("click picture");
@@ -45,7 +47,7 @@ public class SurfaceTests : GameTest
 		Assert.Equal(size, cam.orthographicSize);
 
 		player.Execute("click end");
-		Assert.True(Active("Demo"));
+		Assert.True(Active("Demo") && !Active("Game"));
 		player.Execute("click wishlist");
 		player.Execute("click demoDiscord");
 		Assert.StartsWith("https://store", Application.openedURLs[^2]);
