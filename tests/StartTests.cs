@@ -19,7 +19,7 @@ public class StartTests : GameTest
 		Assert.True(Active("MainMenu"));
 		Assert.Contains("playLabel: " + chosen, player.Show());
 		player.Execute("click play");
-		Assert.True(Active("levelSelect") || Active("LevelSelect"));
+		Assert.True(Active("LevelSelect"));
 	}
 
 	[Fact]

@@ -42,6 +42,11 @@ public class SurfaceTests : GameTest
 		}
 		WaitFor("GameOver");
 		player.Wait(5);
+		Assert.True(Active("results"));
+		Assert.Equal(new[] { ("dog", 15L), ("pat", 15L), ("sum", 15L) }, gm.partyData.words.Select(w => (w.word, w.points)));
+		// The results stand one under another, so the picture frames the whole list.
+		var rows = Engine.AllObjects.Where(g => g.activeInHierarchy && g.GetComponent<EndItemWord>() != null).Select(g => g.transform.position.y).ToList();
+		Assert.Equal(3, rows.Distinct().Count());
 		var cam = Camera.main;
 		float size = cam.orthographicSize;
 		player.Execute("click picture");
@@ -50,7 +55,7 @@ public class SurfaceTests : GameTest
 		Assert.Equal(size, cam.orthographicSize);
 
 		player.Execute("click end");
-		Assert.True(Active("Demo"));
+		Assert.True(Active("Demo") && !Active("Game"));
 		player.Execute("click wishlist");
 		player.Execute("click demoDiscord");
 		Assert.StartsWith("https://store", Application.openedURLs[^2]);
