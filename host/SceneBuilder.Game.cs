@@ -237,10 +237,6 @@ public partial class SceneBuilder
 	public static AnimatorController PartyGraph()
 	{
 		var c = new AnimatorController();
-		foreach (var t in new[] { "NewGame", "LoadGame", "GameIsInit", "RoundIsInit", "ValidWord", "Continue", "ScoringFinish", "Victory", "Endless" })
-			c.parameters[t] = AnimatorControllerParameterType.Trigger;
-		c.parameters["Pause"] = c.parameters["RoundEnd"] = AnimatorControllerParameterType.Bool;
-		c.parameters["Lives"] = AnimatorControllerParameterType.Int;
 		var menu = c.AddState("Menu");
 		var init = c.AddState("InitGame", ScriptableObject.CreateInstance<FSM_InitGame>());
 		var load = c.AddState("LoadGame", ScriptableObject.CreateInstance<FSMLoadGame>());

@@ -26,7 +26,7 @@ public class BonusTests : GameTest
 
 		var picked = Offer[1];
 		player.Execute("click bonusMiddle");
-		Assert.Equal("Bonus", State);
+		Assert.True(InState("Bonus"));
 		player.Execute("key Alpha2");
 		WaitFor("SetWord");
 		Assert.Equal(2, pd.rounds);
@@ -101,7 +101,7 @@ public class BonusTests : GameTest
 		var word = gm.party.wordDictionnary.GetTutoWord(Hand);
 		Assert.Equal(4, word.Length);
 		PlayWord(word);
-		Assert.True(Engine.RunUntil(() => pd.words.Count == 2, 60));
+		Assert.True(RunUntil(() => pd.words.Count == 2, 60));
 		Assert.Equal((long)(point * mult * 3), pd.words.Last().points);
 	}
 }

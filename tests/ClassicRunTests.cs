@@ -32,7 +32,7 @@ public class ClassicRunTests : GameTest
 		player.Execute("type zm");
 		Assert.False(gm.party.validateBtn.interactable);
 		player.Execute("key Return");
-		Assert.Equal("SetWord", State);
+		Assert.True(InState("SetWord"));
 		Assert.Equal(3, gm.partyData.lives);
 	}
 
@@ -40,13 +40,13 @@ public class ClassicRunTests : GameTest
 	public void WordsUntilTheLivesRunOutEndTheRun()
 	{
 		StartClassic();
-		while (State != "GameOver")
+		while (!InState("GameOver"))
 		{
 			WaitFor("SetWord");
 			string hand = Hand;
 			var word = hand.SelectMany((a, i) => hand.Where((b, j) => j != i).Select(b => $"{a}{b}")).First(w => gm.party.IsWordValid(w));
 			PlayWord(word);
-			Engine.RunUntil(() => State == "SetWord" || State == "GameOver", 60);
+			RunUntil(() => InState("SetWord") || InState("GameOver"), 60);
 		}
 		player.Wait(5);
 		Assert.True(Active("results"));

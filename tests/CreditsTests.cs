@@ -16,7 +16,7 @@ public class CreditsTests : GameTest
 		Assert.False(Active("creditUnlock"));
 		PlayWord(name);
 		Assert.True(gm.credits.thanks[1].found);
-		Engine.RunUntil(() => gm.partyData.words.Count > 0, 30);
+		RunUntil(() => gm.partyData.words.Count > 0, 30);
 		Assert.Equal(name, gm.partyData.words.Last().word);
 		Assert.True(gm.partyData.score > 0);
 

@@ -40,7 +40,8 @@ public abstract class GameTest : IDisposable
 		Assert.True(Active("MainMenu"));
 	}
 
-	protected string State => gm.party.fsm.CurrentStateName;
+	/// <summary>Whether the party's state machine is in the state, asked as the game asks it.</summary>
+	protected bool InState(string state) => gm.party.fsm.GetCurrentAnimatorStateInfo(0).IsName(state);
 	protected string Hand => gm.party.letter.GetAllLetters();
 
 	/// <summary>From the menu, a classic run on the easy difficulty with a typed seed, up to the first hand.</summary>
@@ -52,7 +53,19 @@ public abstract class GameTest : IDisposable
 		WaitFor("SetWord");
 	}
 
-	protected void WaitFor(string state) => Assert.True(Engine.RunUntil(() => State == state, 60), $"state {State}, expected {state}");
+	protected void WaitFor(string state) => Assert.True(RunUntil(() => InState(state), 60), $"not in state {state} after 60 s");
+
+	/// <summary>Runs frames until the condition holds or the simulated time runs out.</summary>
+	protected static bool RunUntil(Func<bool> condition, float maxSeconds = 30)
+	{
+		float end = Time.time + maxSeconds;
+		while (!condition())
+		{
+			if (Time.time >= end) return false;
+			Engine.Step();
+		}
+		return true;
+	}
 
 	/// <summary>Types the word's tiles and validates it.</summary>
 	protected void PlayWord(string word)

@@ -29,14 +29,14 @@ public class TutorialTests : GameTest
 		player.Execute("wait 8");
 		Step("wordy_01");
 		Step("wordy_01b");
-		Assert.Equal("SetWord", State);
+		Assert.True(InState("SetWord"));
 		Assert.False(gm.party.TutoIsActive);
 		player.Execute("type dome");
 		player.Execute("key Return");
 		player.Execute("wait 3");
 		foreach (var key in new[] { "wordy_02", "wordy_02b", "wordy_03" })
 			Step(key);
-		Assert.Equal("SetWord", State);
+		Assert.True(InState("SetWord"));
 		Step("wordy_03b");
 		player.Execute("wait 10");
 		Assert.Equal("dome", gm.partyData.words[0].word);

@@ -7,20 +7,15 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-
 	public class AnimatorController
 	{
 		public class State { public string name; public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>(); public List<Transition> transitions = new List<Transition>(); }
 		public class Transition { public State to; public List<Func<Animator, bool>> conditions = new List<Func<Animator, bool>>(); public List<string> triggers = new List<string>(); }
-		public readonly Dictionary<string, AnimatorControllerParameterType> parameters = new Dictionary<string, AnimatorControllerParameterType>();
-		public readonly List<State> states = new List<State>();
 		public State defaultState;
 		public State AddState(string name, params StateMachineBehaviour[] behaviours)
 		{
 			var s = new State { name = name };
 			s.behaviours.AddRange(behaviours);
-			states.Add(s);
 			if (defaultState == null) defaultState = s;
 			return s;
 		}
@@ -38,10 +33,7 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal string stateName;
-		public float normalizedTime, length, speed;
 		public bool IsName(string name) => stateName == name;
-		public int shortNameHash => Animator.StringToHash(stateName ?? "");
-		public int fullPathHash => shortNameHash;
 	}
 
 	public abstract class StateMachineBehaviour : ScriptableObject
@@ -51,34 +43,20 @@ namespace UnityEngine
 		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 	}
 
-	public class RuntimeAnimatorController : Object { }
-
 	public class Animator : Behaviour
 	{
 		public AnimatorController controller;
-		public RuntimeAnimatorController runtimeAnimatorController;
-		public float speed = 1;
-		public bool applyRootMotion, keepAnimatorStateOnDisable;
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		readonly HashSet<string> triggers = new HashSet<string>();
 		AnimatorController.State current;
-		float stateTime;
 
-		public static int StringToHash(string name) => name.GetHashCode();
 		public void SetTrigger(string n) => triggers.Add(n);
-		public void ResetTrigger(string n) => triggers.Remove(n);
 		public void SetBool(string n, bool v) => bools[n] = v;
 		public bool GetBool(string n) => bools.TryGetValue(n, out var v) && v;
 		public void SetInteger(string n, int v) => ints[n] = v;
 		public int GetInteger(string n) => ints.TryGetValue(n, out var v) ? v : 0;
-		public void SetFloat(string n, float v) => floats[n] = v;
-		public float GetFloat(string n) => floats.TryGetValue(n, out var v) ? v : 0;
-		public void Play(string state, int layer = -1, float t = 0) { var s = controller?.states.FirstOrDefault(x => x.name == state); if (s != null) Enter(s); }
-		public bool isInitialized => controller != null;
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { stateName = current?.name, normalizedTime = stateTime, length = 1, speed = speed };
-		public string CurrentStateName => current?.name;
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { stateName = current?.name };
 
 		void OnEnable() { if (controller != null && current == null) Enter(controller.defaultState); }
 		void OnDisable()
@@ -86,19 +64,18 @@ namespace UnityEngine
 			// The engine resets a disabled Animator to its default state.
 			if (controller == null) return;
 			current = null;
-			triggers.Clear(); bools.Clear(); ints.Clear(); floats.Clear();
+			triggers.Clear(); bools.Clear(); ints.Clear();
 		}
 		void Exit() { if (current != null) foreach (var b in current.behaviours) b.OnStateExit(this, GetCurrentAnimatorStateInfo(0), 0); }
 		void Enter(AnimatorController.State s)
 		{
 			Exit();
-			current = s; stateTime = 0;
+			current = s;
 			foreach (var b in s.behaviours) b.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0);
 		}
 		void Update()
 		{
 			if (controller == null || current == null) return;
-			stateTime += Time.deltaTime;
 			// One transition a frame, first match wins; its triggers are consumed.
 			foreach (var t in current.transitions)
 				if (t.triggers.All(triggers.Contains) && t.conditions.All(c => c(this)))
@@ -111,7 +88,7 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class AnimationEvent { public float time; public string functionName; public string stringParameter; public float floatParameter; public int intParameter; }
+	public sealed class AnimationEvent { public float time; public string functionName; public string stringParameter; }
 	public class AnimationClip : Object
 	{
 		public float length = 1;
@@ -119,31 +96,21 @@ namespace UnityEngine
 		public readonly List<AnimationEvent> events = new List<AnimationEvent>();
 		public void AddEvent(AnimationEvent e) => events.Add(e);
 	}
-	public enum PlayMode { StopSameLayer, StopAll }
-	public class AnimationState { public float speed = 1, time, normalizedTime; public string name; }
 
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
 		public bool playAutomatically;
-		public readonly List<AnimationClip> clips = new List<AnimationClip>();
 		AnimationClip playing;
 		float time;
 		public bool isPlaying => playing != null;
-		public bool IsPlaying(string name) => playing != null && playing.name == name;
-		public void AddClip(AnimationClip c, string name) { c.name = name; clips.Add(c); }
 		public bool Play() => Play(clip);
-		public bool Play(string name) => Play(clips.FirstOrDefault(c => c.name == name) ?? (clip != null && clip.name == name ? clip : null));
-		public bool Play(PlayMode m) => Play();
 		bool Play(AnimationClip c)
 		{
 			if (c == null) return false;
 			playing = c; time = 0;
 			return true;
 		}
-		public void Stop() { playing = null; }
-		public void Rewind() { time = 0; }
-		public AnimationState this[string name] => new AnimationState { name = name };
 		void Start() { if (playAutomatically && clip != null) Play(); }
 		void Update()
 		{
@@ -159,19 +126,14 @@ namespace UnityEngine
 
 	public abstract class Collider2D : Behaviour
 	{
-		public bool isTrigger;
 		public Vector2 offset;
 		public virtual Bounds bounds => new Bounds(transform.position + (Vector3)offset, Vector3.zero);
-		public bool OverlapPoint(Vector2 p) { var b = bounds; return p.x >= b.min.x && p.x <= b.max.x && p.y >= b.min.y && p.y <= b.max.y; }
 	}
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size = Vector2.one;
 		public override Bounds bounds { get { var s = transform.lossyScale; return new Bounds(transform.TransformPoint(offset), new Vector3(size.x * Math.Abs(s.x), size.y * Math.Abs(s.y), 0)); } }
 	}
-	public class CircleCollider2D : Collider2D { public float radius = 0.5f; public override Bounds bounds => new Bounds(transform.TransformPoint(offset), new Vector3(radius * 2, radius * 2, 0)); }
-	public class BoxCollider : Collider2D { public Vector3 size = Vector3.one, center; }
-	public class Rigidbody2D : Component { public Vector2 velocity; public bool isKinematic; public float gravityScale; }
 
 	public static class Physics2D
 	{
@@ -182,7 +144,5 @@ namespace UnityEngine
 				.SelectMany(g => g.GetComponents<Collider2D>())
 				.Where(c => c.enabled && box.Intersects(c.bounds)).ToArray();
 		}
-		public static Collider2D OverlapPoint(Vector2 p) => Engine.AllObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider2D>()).FirstOrDefault(c => c.enabled && c.OverlapPoint(p));
 	}
-	public struct LayerMask { public int value; public static implicit operator int(LayerMask m) => m.value; public static int GetMask(params string[] n) => -1; public static int NameToLayer(string n) => 0; }
 }

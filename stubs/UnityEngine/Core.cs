@@ -12,29 +12,16 @@ using System.Text.Json.Nodes;
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeReference : Attribute { }
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)] public sealed class ContextMenu : Attribute { public ContextMenu(string name, bool validate = false, int priority = 0) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class ContextMenuItemAttribute : Attribute { public ContextMenuItemAttribute(string n, string f) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class PropertyAttribute : Attribute { }
 	public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-	public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+	public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } }
 	public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-	public sealed class MinAttribute : PropertyAttribute { public MinAttribute(float min) { } }
-	public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string t) { } }
-	public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
-	public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int l) { } }
-	public sealed class ColorUsageAttribute : PropertyAttribute { public ColorUsageAttribute(bool a) { } public ColorUsageAttribute(bool a, bool h) { } }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public Type m_Type0, m_Type1; public RequireComponent(Type t) { m_Type0 = t; } public RequireComponent(Type t, Type u) { m_Type0 = t; m_Type1 = u; } }
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public Type m_Type0; public RequireComponent(Type t) { m_Type0 = t; } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteAlways : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DefaultExecutionOrder : Attribute { public DefaultExecutionOrder(int o) { } }
-	[AttributeUsage(AttributeTargets.Method)] public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { public RuntimeInitializeOnLoadMethodAttribute() { } public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType t) { } }
-	public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad, AfterAssembliesLoaded, BeforeSplashScreen, SubsystemRegistration }
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
 	public static class Debug
 	{
 		/// <summary>Exceptions logged so far (tests read it).</summary>
@@ -42,43 +29,24 @@ namespace UnityEngine
 		public static bool quiet = Environment.GetEnvironmentVariable("UNITY_LOG") == "quiet";
 		static void Write(string kind, object m) { if (!quiet) Console.Error.WriteLine($"[{kind}] {m}"); }
 		public static void Log(object m) => Write("log", m);
-		public static void Log(object m, Object ctx) => Log(m);
-		public static void LogFormat(string f, params object[] a) => Log(string.Format(f, a));
 		public static void LogWarning(object m) => Write("warning", m);
-		public static void LogWarning(object m, Object ctx) => LogWarning(m);
 		public static void LogError(object m) => Write("error", m);
-		public static void LogError(object m, Object ctx) => LogError(m);
-		public static void LogErrorFormat(string f, params object[] a) => LogError(string.Format(f, a));
 		public static void LogException(Exception e) { exceptions.Add(e.ToString()); Console.Error.WriteLine("[exception] " + e); }
-		public static void Assert(bool c, object m = null) { if (!c) LogError("Assertion failed " + m); }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c = default, float d = 0) { }
-		public static void DrawRay(Vector3 a, Vector3 b, Color c = default, float d = 0) { }
-		public static void Break() { }
-		public static bool isDebugBuild => false;
 	}
 
 	public static class Gizmos
 	{
 		public static Color color;
-		public static Matrix4x4 matrix;
 		public static void DrawWireCube(Vector3 c, Vector3 s) { }
 		public static void DrawCube(Vector3 c, Vector3 s) { }
 		public static void DrawSphere(Vector3 c, float r) { }
-		public static void DrawWireSphere(Vector3 c, float r) { }
 		public static void DrawLine(Vector3 a, Vector3 b) { }
 	}
 
-	public struct Matrix4x4
-	{
-		public Vector3 position; public Quaternion rotation; public Vector3 scale;
-		public static Matrix4x4 identity => new Matrix4x4 { rotation = Quaternion.identity, scale = Vector3.one };
-		public static Matrix4x4 TRS(Vector3 p, Quaternion r, Vector3 s) => new Matrix4x4 { position = p, rotation = r, scale = s };
-		public Vector3 MultiplyPoint(Vector3 v) => position + rotation * Vector3.Scale(scale, v);
-		public Vector3 MultiplyPoint3x4(Vector3 v) => MultiplyPoint(v);
-	}
+	public struct Matrix4x4 { }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public struct Touch { public Vector2 position, deltaPosition; public TouchPhase phase; public int fingerId; }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
+	public struct Touch { public Vector2 position; public TouchPhase phase; }
 
 	public static class Input
 	{
@@ -90,18 +58,13 @@ namespace UnityEngine
 		public static string inputString = "";
 		public static int touchCount => 0;
 		public static Touch GetTouch(int i) => default;
-		public static bool anyKey => held.Count > 0 || buttonsDown.Count > 0;
 		public static bool anyKeyDown => down.Count > 0 || buttonsDown.Count > 0;
 		public static bool GetKey(KeyCode k) => held.Contains(k);
 		public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-		public static bool GetKeyUp(KeyCode k) => up.Contains(k);
 		public static bool GetMouseButton(int b) => held.Contains(KeyCode.Mouse0 + b);
 		public static bool GetMouseButtonDown(int b) => down.Contains(KeyCode.Mouse0 + b);
-		public static bool GetMouseButtonUp(int b) => up.Contains(KeyCode.Mouse0 + b);
 		public static bool GetButtonDown(string name) => buttonsDown.Contains(name);
-		public static bool GetButton(string name) => buttonsDown.Contains(name);
 		public static float GetAxisRaw(string name) => axes.TryGetValue(name, out var v) ? v : 0;
-		public static float GetAxis(string name) => GetAxisRaw(name);
 
 		// Set by the host for the coming frame.
 		public static void PressKey(KeyCode k) { held.Add(k); down.Add(k); }
@@ -117,7 +80,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum CursorLockMode { None, Locked, Confined }
+	public enum CursorLockMode { None, Locked }
 	public static class Cursor
 	{
 		public static bool visible = true;
@@ -134,17 +97,13 @@ namespace UnityEngine
 		public static int width = 1920, height = 1080;
 		public static bool fullScreen;
 		public static FullScreenMode fullScreenMode = FullScreenMode.Windowed;
-		public static float dpi => 96;
 		public static Resolution currentResolution => new Resolution { width = 1920, height = 1080, refreshRate = 60 };
-		public static Resolution[] resolutions => new[] { currentResolution };
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 		public static void SetResolution(int w, int h, FullScreenMode m) { width = w; height = h; fullScreenMode = m; fullScreen = m != FullScreenMode.Windowed; }
 	}
 
 	public static class QualitySettings { public static int vSyncCount, antiAliasing; }
 	public enum DeviceType { Unknown, Handheld, Console, Desktop }
 	public static class SystemInfo { public static DeviceType deviceType => DeviceType.Desktop; }
-	public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, WindowsEditor }
 
 	public static class Application
 	{
@@ -162,20 +121,11 @@ namespace UnityEngine
 		public static string dataPath => Path.Combine(persistentDataPath, "Data");
 		public static string version = "1.0";
 		public static int targetFrameRate = -1;
-		public static bool isEditor => false;
-		public static bool isPlaying => true;
-		public static bool isFocused => true;
-		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-		public static SystemLanguage systemLanguage => SystemLanguage.English;
 		public static bool quitRequested { get; private set; }
-		public static event Action quitting;
-		public static void Quit() { quitRequested = true; quitting?.Invoke(); Console.WriteLine("[application] quit"); }
-		public static void Quit(int code) => Quit();
+		public static void Quit() { quitRequested = true; Console.WriteLine("[application] quit"); }
 		public static readonly List<string> openedURLs = new List<string>();
 		public static void OpenURL(string url) { openedURLs.Add(url); Console.WriteLine("[open] " + url); }
-		internal static void ResetQuit() { quitRequested = false; }
 	}
-	public enum SystemLanguage { French, English, Spanish, Portuguese, German, Italian, Dutch, Unknown }
 
 	public static class PlayerPrefs
 	{
@@ -187,15 +137,11 @@ namespace UnityEngine
 		}
 		static void Put(string key, object v) { _ = Application.persistentDataPath; values[key] = JsonSerializer.SerializeToElement(v); Save(); }
 		public static void SetInt(string key, int v) => Put(key, v);
-		public static void SetFloat(string key, float v) => Put(key, v);
 		public static void SetString(string key, string v) => Put(key, v);
 		static bool TryGet(string key, out JsonElement e) { _ = Application.persistentDataPath; return values.TryGetValue(key, out e); }
 		public static int GetInt(string key, int def = 0) => TryGet(key, out var e) && e.ValueKind == JsonValueKind.Number ? e.GetInt32() : def;
-		public static float GetFloat(string key, float def = 0) => TryGet(key, out var e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : def;
 		public static string GetString(string key, string def = "") => TryGet(key, out var e) && e.ValueKind == JsonValueKind.String ? e.GetString() : def;
 		public static bool HasKey(string key) => TryGet(key, out _);
-		public static void DeleteKey(string key) { _ = Application.persistentDataPath; values.Remove(key); Save(); }
-		public static void DeleteAll() { _ = Application.persistentDataPath; values.Clear(); Save(); }
 		public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
 	}
 
@@ -213,13 +159,6 @@ namespace UnityEngine
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 		public static string ToJson(object o) => ToJson(o, false);
 		public static string ToJson(object o, bool pretty) => Write(o, true).ToJsonString(new JsonSerializerOptions { WriteIndented = pretty });
-		public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-		public static object FromJson(string json, Type t)
-		{
-			var o = Activator.CreateInstance(t, true);
-			Read(JsonNode.Parse(json), ref o);
-			return o;
-		}
 		public static void FromJsonOverwrite(string json, object o) => Read(JsonNode.Parse(json), ref o);
 
 		static IEnumerable<FieldInfo> Serialized(Type t)

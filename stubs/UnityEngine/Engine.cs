@@ -14,17 +14,17 @@ namespace UnityEngine
 		internal static readonly List<Behaviour> behaviours = new List<Behaviour>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Object> toDestroy = new List<Object>();
-		internal class Invocation { public MonoBehaviour target; public string method; public float time, repeat; public Action action; }
+		internal class Invocation { public MonoBehaviour target; public string method; public float time; public Action action; }
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 
 		/// <summary>Called before a component's Awake, so the scene stand-in can fill its empty fields.</summary>
 		public static Action<Component> SceneStandIn;
 		/// <summary>Library stand-ins that run each frame (tweens, call results, chat events).</summary>
-		public static event Action OnUpdate, OnLateUpdate, OnReset;
+		public static event Action OnUpdate, OnReset;
 
-		internal static void AddInvoke(MonoBehaviour t, string m, float time, float repeat) =>
-			invokes.Add(new Invocation { target = t, method = m, time = Time.time + Math.Max(0, time), repeat = repeat });
-		public static void Schedule(float delay, Action a) => invokes.Add(new Invocation { action = a, time = Time.time + delay, repeat = -1 });
+		internal static void AddInvoke(MonoBehaviour t, string m, float time) =>
+			invokes.Add(new Invocation { target = t, method = m, time = Time.time + Math.Max(0, time) });
+		public static void Schedule(float delay, Action a) => invokes.Add(new Invocation { action = a, time = Time.time + delay });
 
 		/// <summary>Runs one frame of dt simulated seconds.</summary>
 		public static void Step(float dt = 1 / 60f)
@@ -40,7 +40,6 @@ namespace UnityEngine
 			OnUpdate?.Invoke();
 			foreach (var b in all)
 				if (b.started && Messages.Has(b, "LateUpdate") && b.isActiveAndEnabled) Messages.Call(b, "LateUpdate");
-			OnLateUpdate?.Invoke();
 			RunCoroutines(c => c.Ready(true));
 			Input.EndFrame();
 			FlushDestroy();
@@ -61,7 +60,7 @@ namespace UnityEngine
 			foreach (var i in invokes.Where(i => i.time <= Time.time).OrderBy(i => i.time).ToArray())
 			{
 				if (!invokes.Contains(i)) continue;
-				if (i.repeat > 0) i.time += i.repeat; else invokes.Remove(i);
+				invokes.Remove(i);
 				if (i.action != null) { try { i.action(); } catch (Exception e) { Debug.LogException(e); } }
 				else if (!i.target.destroyed) Messages.Call(i.target, i.method);
 			}
@@ -74,17 +73,6 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 		}
 
-		/// <summary>Runs frames until the condition holds or the simulated time runs out.</summary>
-		public static bool RunUntil(Func<bool> condition, float maxSeconds = 30, float dt = 1 / 60f)
-		{
-			float end = Time.time + maxSeconds;
-			while (!condition())
-			{
-				if (Time.time >= end) return false;
-				Step(dt);
-			}
-			return true;
-		}
 		public static void Run(float seconds, float dt = 1 / 60f)
 		{
 			float end = Time.time + seconds;
@@ -108,22 +96,14 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float timeScale = 1;
-		public static float fixedDeltaTime = 0.02f;
-		public static float fixedTime => time;
-		public static float smoothDeltaTime => deltaTime;
-		public static float realtimeSinceStartup => unscaledTime;
-		public static float timeSinceLevelLoad => time;
 		public static int frameCount { get; private set; }
 		internal static void Advance(float dt)
 		{
-			unscaledDeltaTime = dt; unscaledTime += dt;
 			deltaTime = dt * timeScale; time += deltaTime;
 			frameCount++;
 		}
-		internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; timeScale = 1; frameCount = 0; }
+		internal static void Reset() { time = deltaTime = 0; timeScale = 1; frameCount = 0; }
 	}
 
 	public class YieldInstruction { }
@@ -139,42 +119,25 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float until;
-		public WaitForSecondsRealtime(float s) { until = Time.unscaledTime + s; }
-		public override bool keepWaiting => Time.unscaledTime < until;
-	}
 	public class WaitForEndOfFrame : YieldInstruction { }
-	public class WaitForFixedUpdate : YieldInstruction { }
 	public sealed class WaitUntil : CustomYieldInstruction
 	{
 		readonly Func<bool> predicate;
 		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
 		public override bool keepWaiting => !predicate();
 	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting => predicate();
-	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		readonly MonoBehaviour owner;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		readonly IEnumerator root;
-		internal string method;
 		object waiting;
 		float waitUntil;
 		internal bool done;
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			this.owner = owner; root = routine; stack.Push(routine);
-			method = routine.GetType().Name.Split('>')[0].TrimStart('<');
+			this.owner = owner; stack.Push(routine);
 		}
-		internal bool Runs(IEnumerator e) => root == e;
 		internal void Stop() { done = true; owner.coroutines.Remove(this); }
 		internal bool Ready(bool endOfFrame)
 		{
@@ -204,7 +167,7 @@ namespace UnityEngine
 				if (y is WaitForSeconds w) { waitUntil = Time.time + w.seconds; waiting = w; return; }
 				if (y is Coroutine c && !c.done) { waiting = c; return; }
 				if (y is WaitForEndOfFrame) { waiting = y; return; }
-				if (y is Coroutine || y is YieldInstruction && !(y is WaitForFixedUpdate)) continue;
+				if (y is YieldInstruction) continue;
 				return;
 			}
 			Stop();

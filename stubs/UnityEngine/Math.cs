@@ -13,32 +13,14 @@ namespace UnityEngine
 		public static Vector2 zero => new Vector2(0, 0);
 		public static Vector2 one => new Vector2(1, 1);
 		public static Vector2 up => new Vector2(0, 1);
-		public static Vector2 down => new Vector2(0, -1);
-		public static Vector2 left => new Vector2(-1, 0);
-		public static Vector2 right => new Vector2(1, 0);
-		public float this[int i] { get => i == 0 ? x : y; set { if (i == 0) x = value; else y = value; } }
 		public float magnitude => (float)Math.Sqrt(x * x + y * y);
 		public float sqrMagnitude => x * x + y * y;
-		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public void Normalize() { this = normalized; }
-		public void Set(float x, float y) { this.x = x; this.y = y; }
 		public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-		public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) => a + (b - a) * t;
-		public static Vector2 MoveTowards(Vector2 a, Vector2 b, float d) { var v = b - a; float m = v.magnitude; return m <= d || m == 0 ? b : a + v / m * d; }
-		public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
-		public static Vector2 Min(Vector2 a, Vector2 b) => new Vector2(Math.Min(a.x, b.x), Math.Min(a.y, b.y));
-		public static Vector2 Max(Vector2 a, Vector2 b) => new Vector2(Math.Max(a.x, b.x), Math.Max(a.y, b.y));
-		public static float Angle(Vector2 a, Vector2 b) { float d = (float)Math.Sqrt(a.sqrMagnitude * b.sqrMagnitude); return d < 1e-15f ? 0 : (float)Math.Acos(Mathf.Clamp(Dot(a, b) / d, -1, 1)) * Mathf.Rad2Deg; }
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-		public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
 		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
 		public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-		public static Vector2 operator *(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
-		public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-		public static Vector2 operator /(Vector2 a, Vector2 b) => new Vector2(a.x / b.x, a.y / b.y);
 		public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
 		public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
@@ -59,28 +41,16 @@ namespace UnityEngine
 		public static Vector3 one => new Vector3(1, 1, 1);
 		public static Vector3 up => new Vector3(0, 1, 0);
 		public static Vector3 down => new Vector3(0, -1, 0);
-		public static Vector3 left => new Vector3(-1, 0, 0);
 		public static Vector3 right => new Vector3(1, 0, 0);
 		public static Vector3 forward => new Vector3(0, 0, 1);
 		public static Vector3 back => new Vector3(0, 0, -1);
-		public float this[int i] { get => i == 0 ? x : i == 1 ? y : z; set { if (i == 0) x = value; else if (i == 1) y = value; else z = value; } }
 		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public void Normalize() { this = normalized; }
-		public void Set(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
-		public static Vector3 MoveTowards(Vector3 a, Vector3 b, float d) { var v = b - a; float m = v.magnitude; return m <= d || m == 0 ? b : a + v / m * d; }
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-		public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
-		public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
-		internal static float SignedAngleZ(Vector3 a, Vector3 b) => Mathf.Atan2(a.x * b.y - a.y * b.x, a.x * b.x + a.y * b.y) * Mathf.Rad2Deg;
-		public static Vector3 ClampMagnitude(Vector3 v, float m) => v.magnitude > m ? v.normalized * m : v;
-		public static float Angle(Vector3 a, Vector3 b) { float d = (float)Math.Sqrt(a.sqrMagnitude * b.sqrMagnitude); return d < 1e-15f ? 0 : (float)Math.Acos(Mathf.Clamp(Dot(a, b) / d, -1, 1)) * Mathf.Rad2Deg; }
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
@@ -96,27 +66,11 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public struct Vector4
-	{
-		public float x, y, z, w;
-		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-		public static Vector4 zero => new Vector4(0, 0, 0, 0);
-		public static Vector4 one => new Vector4(1, 1, 1, 1);
-	}
-
-	[Serializable]
 	public struct Vector2Int : IEquatable<Vector2Int>
 	{
 		public int x, y;
-		public Vector2Int(int x, int y) { this.x = x; this.y = y; }
-		public static Vector2Int zero => new Vector2Int(0, 0);
-		public static Vector2Int one => new Vector2Int(1, 1);
-		public static Vector2Int operator +(Vector2Int a, Vector2Int b) => new Vector2Int(a.x + b.x, a.y + b.y);
-		public static Vector2Int operator -(Vector2Int a, Vector2Int b) => new Vector2Int(a.x - b.x, a.y - b.y);
-		public static Vector2Int operator *(Vector2Int a, int d) => new Vector2Int(a.x * d, a.y * d);
 		public static bool operator ==(Vector2Int a, Vector2Int b) => a.x == b.x && a.y == b.y;
 		public static bool operator !=(Vector2Int a, Vector2Int b) => !(a == b);
-		public static implicit operator Vector2(Vector2Int v) => new Vector2(v.x, v.y);
 		public bool Equals(Vector2Int o) => this == o;
 		public override bool Equals(object o) => o is Vector2Int v && Equals(v);
 		public override int GetHashCode() => HashCode.Combine(x, y);
@@ -128,13 +82,8 @@ namespace UnityEngine
 	{
 		public int x, y, z;
 		public Vector3Int(int x, int y, int z) { this.x = x; this.y = y; this.z = z; }
-		public static Vector3Int zero => new Vector3Int(0, 0, 0);
-		public static Vector3Int one => new Vector3Int(1, 1, 1);
-		public static Vector3Int operator +(Vector3Int a, Vector3Int b) => new Vector3Int(a.x + b.x, a.y + b.y, a.z + b.z);
-		public static Vector3Int operator -(Vector3Int a, Vector3Int b) => new Vector3Int(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static bool operator ==(Vector3Int a, Vector3Int b) => a.x == b.x && a.y == b.y && a.z == b.z;
 		public static bool operator !=(Vector3Int a, Vector3Int b) => !(a == b);
-		public static implicit operator Vector3(Vector3Int v) => new Vector3(v.x, v.y, v.z);
 		public bool Equals(Vector3Int o) => this == o;
 		public override bool Equals(object o) => o is Vector3Int v && Equals(v);
 		public override int GetHashCode() => HashCode.Combine(x, y, z);
@@ -172,17 +121,6 @@ namespace UnityEngine
 			set { this = Euler(value); }
 		}
 		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => Slerp(a, b, t);
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float d = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-			if (d < 0) { b = new Quaternion(-b.x, -b.y, -b.z, -b.w); d = -d; }
-			var r = new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
-			float m = (float)Math.Sqrt(r.x * r.x + r.y * r.y + r.z * r.z + r.w * r.w);
-			return new Quaternion(r.x / m, r.y / m, r.z / m, r.w / m);
-		}
-		public static float Angle(Quaternion a, Quaternion b) { float d = Math.Min(Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w), 1f); return (float)Math.Acos(d) * 2 * Mathf.Rad2Deg; }
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
 			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
 			a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
@@ -205,40 +143,17 @@ namespace UnityEngine
 	{
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1; }
 		public static Color white => new Color(1, 1, 1, 1);
 		public static Color black => new Color(0, 0, 0, 1);
 		public static Color clear => new Color(0, 0, 0, 0);
 		public static Color red => new Color(1, 0, 0, 1);
 		public static Color green => new Color(0, 1, 0, 1);
-		public static Color blue => new Color(0, 0, 1, 1);
 		public static Color yellow => new Color(1, 0.92156863f, 0.015686275f, 1);
-		public static Color cyan => new Color(0, 1, 1, 1);
 		public static Color magenta => new Color(1, 0, 1, 1);
-		public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
-		public static Color grey => gray;
 		public static Color Lerp(Color a, Color b, float t) { t = Mathf.Clamp01(t); return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t); }
 		public static Color operator *(Color c, float f) => new Color(c.r * f, c.g * f, c.b * f, c.a * f);
-		public static Color operator *(Color c, Color d) => new Color(c.r * d.r, c.g * d.g, c.b * d.b, c.a * d.a);
 		public static Color operator +(Color c, Color d) => new Color(c.r + d.r, c.g + d.g, c.b + d.b, c.a + d.a);
 		public static Color operator -(Color c, Color d) => new Color(c.r - d.r, c.g - d.g, c.b - d.b, c.a - d.a);
-		public static bool operator ==(Color c, Color d) => c.Equals(d);
-		public static bool operator !=(Color c, Color d) => !c.Equals(d);
-		public static void RGBToHSV(Color c, out float h, out float s, out float v)
-		{
-			float max = Math.Max(c.r, Math.Max(c.g, c.b)), min = Math.Min(c.r, Math.Min(c.g, c.b)), d = max - min;
-			v = max; s = max == 0 ? 0 : d / max;
-			if (d == 0) h = 0;
-			else if (max == c.r) h = ((c.g - c.b) / d + (c.g < c.b ? 6 : 0)) / 6f;
-			else if (max == c.g) h = ((c.b - c.r) / d + 2) / 6f;
-			else h = ((c.r - c.g) / d + 4) / 6f;
-		}
-		public static Color HSVToRGB(float h, float s, float v)
-		{
-			h = Mathf.Repeat(h, 1) * 6; int i = (int)Math.Floor(h) % 6; float f = h - (float)Math.Floor(h);
-			float p = v * (1 - s), q = v * (1 - f * s), t = v * (1 - (1 - f) * s);
-			switch (i) { case 0: return new Color(v, t, p); case 1: return new Color(q, v, p); case 2: return new Color(p, v, t); case 3: return new Color(p, q, v); case 4: return new Color(t, p, v); default: return new Color(v, p, q); }
-		}
 		public bool Equals(Color o) => r == o.r && g == o.g && b == o.b && a == o.a;
 		public override bool Equals(object o) => o is Color c && Equals(c);
 		public override int GetHashCode() => HashCode.Combine(r, g, b, a);
@@ -256,8 +171,6 @@ namespace UnityEngine
 
 	public static class ColorUtility
 	{
-		public static string ToHtmlStringRGB(Color c) { Color32 k = c; return $"{k.r:X2}{k.g:X2}{k.b:X2}"; }
-		public static string ToHtmlStringRGBA(Color c) { Color32 k = c; return $"{k.r:X2}{k.g:X2}{k.b:X2}{k.a:X2}"; }
 		public static bool TryParseHtmlString(string s, out Color c)
 		{
 			c = Color.white;
@@ -279,62 +192,38 @@ namespace UnityEngine
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Epsilon = float.Epsilon;
-		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public static float Abs(float f) => Math.Abs(f);
 		public static int Abs(int f) => Math.Abs(f);
 		public static float Min(float a, float b) => a < b ? a : b;
-		public static float Min(params float[] v) { float m = v[0]; foreach (var x in v) m = Math.Min(m, x); return m; }
 		public static int Min(int a, int b) => a < b ? a : b;
-		public static int Min(params int[] v) { int m = v[0]; foreach (var x in v) m = Math.Min(m, x); return m; }
 		public static float Max(float a, float b) => a > b ? a : b;
-		public static float Max(params float[] v) { float m = v[0]; foreach (var x in v) m = Math.Max(m, x); return m; }
 		public static int Max(int a, int b) => a > b ? a : b;
-		public static int Max(params int[] v) { int m = v[0]; foreach (var x in v) m = Math.Max(m, x); return m; }
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0, 1);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
 		public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0;
-		public static float MoveTowards(float a, float b, float d) => Math.Abs(b - a) <= d ? b : a + Math.Sign(b - a) * d;
-		public static float SmoothStep(float a, float b, float t) { t = Clamp01(t); t = -2 * t * t * t + 3 * t * t; return b * t + a * (1 - t); }
 		public static float Sin(float f) => (float)Math.Sin(f);
 		public static float Cos(float f) => (float)Math.Cos(f);
-		public static float Tan(float f) => (float)Math.Tan(f);
-		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-		public static float Acos(float f) => (float)Math.Acos(f);
-		public static float Asin(float f) => (float)Math.Asin(f);
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
 		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
 		public static float Exp(float f) => (float)Math.Exp(f);
-		public static float Log(float f) => (float)Math.Log(f);
-		public static float Log(float f, float b) => (float)Math.Log(f, b);
-		public static float Log10(float f) => (float)Math.Log10(f);
 		public static float Sign(float f) => f >= 0 ? 1 : -1;
 		public static float Floor(float f) => (float)Math.Floor(f);
 		public static float Ceil(float f) => (float)Math.Ceiling(f);
-		public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
 		public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
 		public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0, length);
 		public static float PingPong(float t, float length) { t = Repeat(t, length * 2); return length - Math.Abs(t - length); }
-		public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8);
 		public static float DeltaAngle(float a, float b) { float d = Repeat(b - a, 360); if (d > 180) d -= 360; return d; }
-		public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Clamp01(t);
-		public static float PerlinNoise(float x, float y) => (float)(Math.Sin(x * 12.9898 + y * 78.233) * 0.5 + 0.5);
-		public static bool IsPowerOfTwo(int v) => v > 0 && (v & (v - 1)) == 0;
 	}
 
 	[Serializable]
 	public struct Rect
 	{
 		public float x, y, width, height;
-		public Rect(float x, float y, float w, float h) { this.x = x; this.y = y; width = w; height = h; }
 		public Rect(Vector2 pos, Vector2 size) { x = pos.x; y = pos.y; width = size.x; height = size.y; }
-		public Vector2 position { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
 		public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
 		public Vector2 center => new Vector2(x + width / 2, y + height / 2);
 		public Vector2 min { get => new Vector2(xMin, yMin); set { xMin = value.x; yMin = value.y; } }
@@ -343,9 +232,6 @@ namespace UnityEngine
 		public float yMin { get => y; set { height += y - value; y = value; } }
 		public float xMax { get => x + width; set => width = value - x; }
 		public float yMax { get => y + height; set => height = value - y; }
-		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-		public bool Contains(Vector3 p) => Contains((Vector2)p);
-		public bool Overlaps(Rect o) => o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax;
 		public override string ToString() => $"(x:{x}, y:{y}, width:{width}, height:{height})";
 	}
 
@@ -357,10 +243,7 @@ namespace UnityEngine
 		public Vector3 size { get => extents * 2; set => extents = value * 0.5f; }
 		public Vector3 min => center - extents;
 		public Vector3 max => center + extents;
-		public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
 		public bool Intersects(Bounds o) => min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
-		public void Encapsulate(Vector3 p) { var mn = Vector3.Min(min, p); var mx = Vector3.Max(max, p); center = (mn + mx) * 0.5f; extents = (mx - mn) * 0.5f; }
-		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
 	}
 
 	public static class Random
@@ -371,27 +254,18 @@ namespace UnityEngine
 		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 		public static Vector2 insideUnitCircle { get { float a = Range(0, 2 * Mathf.PI), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
-		public static Vector3 insideUnitSphere => new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)).normalized * value;
-		public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
 	}
 
 	[Serializable]
 	public struct Keyframe
 	{
 		public float time, value;
-		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
 	[Serializable]
 	public class AnimationCurve
 	{
 		public Keyframe[] keys = new Keyframe[0];
-		public AnimationCurve() { }
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-		public static AnimationCurve Linear(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1)) { smooth = true };
-		bool smooth;
-		public int length => keys.Length;
 		public float Evaluate(float t)
 		{
 			if (keys.Length == 0) return 0;
@@ -400,7 +274,6 @@ namespace UnityEngine
 				if (t <= keys[i].time)
 				{
 					float u = (t - keys[i - 1].time) / (keys[i].time - keys[i - 1].time);
-					if (smooth) u = u * u * (3 - 2 * u);
 					return keys[i - 1].value + (keys[i].value - keys[i - 1].value) * u;
 				}
 			return keys[keys.Length - 1].value;

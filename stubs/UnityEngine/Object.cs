@@ -16,7 +16,6 @@ namespace UnityEngine
 		readonly int id = nextId++;
 		string objName = "";
 		public virtual string name { get => objName; set => objName = value; }
-		public HideFlags hideFlags;
 		public int GetInstanceID() => id;
 
 		static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
@@ -41,16 +40,10 @@ namespace UnityEngine
 			o.pendingDestroy = true;
 			Engine.toDestroy.Add(o);
 		}
-		public static void DestroyImmediate(Object o, bool allowAssets = false) { if (!IsNull(o)) o.DestroyNow(); }
 		internal virtual void DestroyNow() { destroyed = true; }
-		public static void DontDestroyOnLoad(Object o) { }
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays, null);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, false, (position, rotation));
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, true, (position, rotation));
-		public static Object Instantiate(Object original) => Clone(original, null, false, null);
 
 		static Object Clone(Object original, Transform parent, bool worldStays, (Vector3, Quaternion)? pose)
 		{
@@ -70,27 +63,9 @@ namespace UnityEngine
 			go.Activate();
 			return original is GameObject ? go : (Object)map[original];
 		}
-
-		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-		public static T FindObjectOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType<T>(includeInactive).FirstOrDefault();
-		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
-		public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
-		{
-			var r = new List<T>();
-			foreach (var go in Engine.objects.ToArray())
-			{
-				if (go.destroyed || (!includeInactive && !go.activeInHierarchy)) continue;
-				if (go is T t) r.Add(t);
-				foreach (var c in go.components) if (c is T tc && !c.destroyed) r.Add(tc);
-			}
-			return r.ToArray();
-		}
-		public static T FindFirstObjectByType<T>() where T : Object => FindObjectOfType<T>();
-		public static T FindAnyObjectByType<T>() where T : Object => FindObjectOfType<T>();
 	}
 
-	[Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum SendMessageOptions { RequireReceiver }
 
 	public class GameObject : Object
 	{
@@ -99,7 +74,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 		public Transform transform { get; private set; }
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] types)
 		{
 			this.name = name;
@@ -127,8 +101,6 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 		public bool activeSelf => activeSelfFlag;
 		public bool activeInHierarchy => !destroyed && activeSelfFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-		public bool isStatic;
-		public UnityEngine.SceneManagement.Scene scene => default;
 
 		public void SetActive(bool value)
 		{
@@ -161,18 +133,17 @@ namespace UnityEngine
 		public Component AddComponent(Type t)
 		{
 			foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var req in new[] { r.m_Type0, r.m_Type1 })
-				{
-					if (req == typeof(RectTransform)) { if (!(transform is RectTransform)) UseRectTransform(); }
-					else if (req != null && GetComponent(req) == null) AddComponent(req == typeof(Collider2D) ? typeof(BoxCollider2D) : req);
-				}
+			{
+				var req = r.m_Type0;
+				if (req == typeof(RectTransform)) { if (!(transform is RectTransform)) UseRectTransform(); }
+				else if (req != null && GetComponent(req) == null) AddComponent(req == typeof(Collider2D) ? typeof(BoxCollider2D) : req);
+			}
 			var c = CreateComponent(t);
 			if (c is Behaviour b && activeInHierarchy) b.OnBecameActive();
 			return c;
 		}
 		public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => !c.destroyed && c is T);
 		public Component GetComponent(Type t) => components.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c));
-		public bool TryGetComponent<T>(out T c) { c = GetComponent<T>(); return c != null && !(c is Object o && o == null); }
 		public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => transform.FindInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.FindAllInChildren<T>(includeInactive);
@@ -182,16 +153,6 @@ namespace UnityEngine
 		{
 			foreach (var c in components.ToArray()) if (c is MonoBehaviour m && !m.destroyed) Messages.Call(m, method, value);
 		}
-		public void SendMessage(string method, SendMessageOptions o) => SendMessage(method, null, o);
-		public void BroadcastMessage(string method, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver)
-		{
-			SendMessage(method, value);
-			foreach (Transform c in transform.children.ToArray()) c.gameObject.BroadcastMessage(method, value, o);
-		}
-		public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.name == name);
-		public static GameObject FindWithTag(string tag) => Engine.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.tag == tag);
-		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
 
 		internal override void DestroyNow()
 		{
@@ -212,16 +173,11 @@ namespace UnityEngine
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public Component GetComponent(Type t) => gameObject.GetComponent(t);
-		public bool TryGetComponent<T>(out T c) => gameObject.TryGetComponent(out c);
-		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>(bool includeInactive = false) => gameObject.GetComponentInParent<T>(includeInactive);
 		public bool CompareTag(string t) => gameObject.CompareTag(t);
 		public void SendMessage(string method, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(method, value, o);
-		public void SendMessage(string method, SendMessageOptions o) => gameObject.SendMessage(method, null, o);
-		public void BroadcastMessage(string method, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => gameObject.BroadcastMessage(method, value, o);
 		internal override void DestroyNow()
 		{
 			if (destroyed) return;
@@ -269,7 +225,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-		public bool useGUILayout;
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null) return null;
@@ -284,19 +239,9 @@ namespace UnityEngine
 			c.Step();
 			return c;
 		}
-		public Coroutine StartCoroutine(string method) => StartCoroutine((IEnumerator)Messages.Call(this, method));
-		public Coroutine StartCoroutine(string method, object value) => StartCoroutine((IEnumerator)Messages.Call(this, method, value));
-		public void StopCoroutine(Coroutine c) { if (c != null) c.Stop(); }
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines.ToArray()) if (c.Runs(routine)) c.Stop(); }
-		public void StopCoroutine(string method) { foreach (var c in coroutines.ToArray()) if (c.method == method) c.Stop(); }
 		public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) c.Stop(); }
-		public void Invoke(string method, float time) => Engine.AddInvoke(this, method, time, -1);
-		public void InvokeRepeating(string method, float time, float repeat) => Engine.AddInvoke(this, method, time, repeat);
+		public void Invoke(string method, float time) => Engine.AddInvoke(this, method, time);
 		public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.target == this);
-		public void CancelInvoke(string method) => Engine.invokes.RemoveAll(i => i.target == this && i.method == method);
-		public bool IsInvoking(string method) => Engine.invokes.Any(i => i.target == this && i.method == method);
-		public bool IsInvoking() => Engine.invokes.Any(i => i.target == this);
-		public static void print(object message) => Debug.Log(message);
 		internal override void OnBecameInactive() { base.OnBecameInactive(); StopAllCoroutines(); }
 		internal override void OnDestroyed() { StopAllCoroutines(); CancelInvoke(); base.OnDestroyed(); }
 	}
@@ -311,7 +256,6 @@ namespace UnityEngine
 			Messages.Call(so, "OnEnable");
 			return so;
 		}
-		public void SetDirty() { }
 	}
 
 	// Calls an engine message (Awake, Update, OnMouseDown...) by name, as the engine does.

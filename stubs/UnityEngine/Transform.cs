@@ -16,10 +16,8 @@ namespace UnityEngine
 		public Vector3 localPosition;
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
-		public bool hasChanged;
 
 		public Transform parent { get => parentT; set => SetParent(value, true); }
-		public Transform root => parentT == null ? this : parentT.root;
 		public int childCount => children.Count;
 		public Transform GetChild(int i) => children[i];
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
@@ -30,10 +28,8 @@ namespace UnityEngine
 			parentT.children.Remove(this);
 			parentT.children.Insert(Mathf.Clamp(i, 0, parentT.children.Count), this);
 		}
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
 		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 		public bool IsChildOf(Transform t) { for (var p = this; p != null; p = p.parentT) if (p == t) return true; return false; }
-		public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
 		public Transform Find(string path)
 		{
 			Transform cur = this;
@@ -83,16 +79,11 @@ namespace UnityEngine
 			get => parentT == null ? localRotation : parentT.rotation * localRotation;
 			set => localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
 		}
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
-		public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.AngleAxis(Vector3.SignedAngleZ(Vector3.right, value), Vector3.forward); }
-		public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.AngleAxis(Vector3.SignedAngleZ(Vector3.up, value), Vector3.forward); }
-		public Vector3 forward => rotation * Vector3.forward;
 
-		public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(position, rotation, lossyScale);
+		public Matrix4x4 localToWorldMatrix => default;
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
-		public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			var v = Quaternion.Inverse(rotation) * (p - position);
@@ -100,14 +91,7 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-		public Vector3 TransformVector(Vector3 v) => rotation * Vector3.Scale(lossyScale, v);
 		public void Translate(Vector3 v, Space s = Space.Self) { if (s == Space.Self) position += TransformDirection(v); else position += v; }
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-		public void Rotate(Vector3 e, Space s = Space.Self) { if (s == Space.Self) localRotation = localRotation * Quaternion.Euler(e); else rotation = Quaternion.Euler(e) * rotation; }
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-		public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-		public void LookAt(Vector3 target) { }
 		public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
 		public void SetLocalPositionAndRotation(Vector3 p, Quaternion r) { localPosition = p; localRotation = r; }
 
@@ -136,19 +120,6 @@ namespace UnityEngine
 
 	public class RectTransform : Transform
 	{
-		public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-		public Vector3 anchoredPosition3D { get => localPosition; set => localPosition = value; }
 		public Vector2 sizeDelta = new Vector2(100, 100);
-		public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
-		public Vector2 offsetMin, offsetMax;
-		public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
-		public enum Axis { Horizontal, Vertical }
-		public void SetSizeWithCurrentAnchors(Axis axis, float size) { if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size; }
-		public void GetWorldCorners(Vector3[] corners)
-		{
-			var r = rect;
-			corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin)); corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-			corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax)); corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
-		}
 	}
 }
