@@ -50,7 +50,7 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		static readonly HashSet<string> buttonsDown = new HashSet<string>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		public static Vector3 mousePosition;
@@ -69,13 +69,13 @@ namespace UnityEngine
 		// Set by the host for the coming frame.
 		public static void PressKey(KeyCode k) { held.Add(k); down.Add(k); }
 		public static void HoldKey(KeyCode k) => held.Add(k);
-		public static void ReleaseKey(KeyCode k) { if (held.Remove(k)) up.Add(k); }
+		public static void ReleaseKey(KeyCode k) => held.Remove(k);
 		public static void PressButton(string name) => buttonsDown.Add(name);
 		public static void SetAxis(string name, float v) => axes[name] = v;
 		internal static void EndFrame()
 		{
 			foreach (var k in down.ToArray()) if (k < KeyCode.Mouse0) held.Remove(k);
-			down.Clear(); up.Clear(); buttonsDown.Clear(); axes.Clear();
+			down.Clear(); buttonsDown.Clear(); axes.Clear();
 			inputString = ""; mouseScrollDelta = Vector2.zero;
 		}
 	}
