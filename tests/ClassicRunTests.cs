@@ -46,7 +46,7 @@ public class ClassicRunTests : GameTest
 		player.Execute("type zm");
 		Assert.False(gm.party.validateBtn.interactable);
 		player.Execute("key Return");
-		Assert.Equal("SetWord", State);
+		Assert.True(InState("SetWord"));
 		Assert.Equal(3, gm.partyData.lives);
 	}
 }
