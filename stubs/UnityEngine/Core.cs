@@ -20,7 +20,6 @@ namespace UnityEngine
 	public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public Type m_Type0; public RequireComponent(Type t) { m_Type0 = t; } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteAlways : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 
 	public static class Debug
 	{
@@ -93,15 +92,14 @@ namespace UnityEngine
 
 	public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
 	public struct RefreshRate { public uint numerator, denominator; public double value => denominator == 0 ? 0 : (double)numerator / denominator; }
-	public struct Resolution { public int width, height; public int refreshRate; public RefreshRate refreshRateRatio => new RefreshRate { numerator = (uint)refreshRate, denominator = 1 }; }
+	public struct Resolution { public int refreshRate; public RefreshRate refreshRateRatio => new RefreshRate { numerator = (uint)refreshRate, denominator = 1 }; }
 	public static class Screen
 	{
 		public static int width = 1920, height = 1080;
 		/// <summary>Kept in PlayerPrefs, as the engine keeps the window mode between starts.</summary>
 		public static bool fullScreen { get => PlayerPrefs.GetInt("Screenmanager Fullscreen mode") == 1; set => PlayerPrefs.SetInt("Screenmanager Fullscreen mode", value ? 1 : 0); }
-		public static FullScreenMode fullScreenMode = FullScreenMode.Windowed;
-		public static Resolution currentResolution => new Resolution { width = 1920, height = 1080, refreshRate = 60 };
-		public static void SetResolution(int w, int h, FullScreenMode m) { width = w; height = h; fullScreenMode = m; fullScreen = m != FullScreenMode.Windowed; }
+		public static Resolution currentResolution => new Resolution { refreshRate = 60 };
+		public static void SetResolution(int w, int h, FullScreenMode m) { width = w; height = h; fullScreen = m != FullScreenMode.Windowed; }
 	}
 
 	public static class QualitySettings { public static int vSyncCount, antiAliasing; }
