@@ -113,7 +113,9 @@ public class AchievementsManager : MonoBehaviour
 
         foreach(string s in tLetters)
         {
-            letters.Add(s);
+            // The trailing comma leaves an empty last entry, which is skipped here.
+            if(s != string.Empty)
+                letters.Add(s);
         }
 
         improvedVowel = new HashSet<string>();
@@ -122,7 +124,8 @@ public class AchievementsManager : MonoBehaviour
 
         foreach(string s in tLetters)
         {
-            improvedVowel.Add(s);
+            if(s != string.Empty)
+                improvedVowel.Add(s);
         }
 
         words = new List<string>();

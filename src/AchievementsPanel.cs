@@ -44,12 +44,12 @@ public class AchievementsPanel : MonoBehaviour
             if(i == 0)start = item.gameObject;
         }
         
-        // Start and end need at least one achievement; the offsets move the item objects
-        // themselves.
-        scroller.start = start.transform;
-        scroller.start.position += scrollerOffset;
-        scroller.end = end.transform;
-        scroller.end.position -= scrollerOffset;
+        // Start and end need at least one achievement; the scroller's own markers sit at the
+        // offsets from the first and last items and follow them, which stay in their slots.
+        scroller.start.SetParent(start.transform);
+        scroller.start.position = start.transform.position + scrollerOffset;
+        scroller.end.SetParent(end.transform);
+        scroller.end.position = end.transform.position - scrollerOffset;
     
     }
 }

@@ -20,11 +20,12 @@ public class BagSO : ScriptableObject
             letters = new List<Vector3Int>();
             for (int i = 1; i < linesString.Length; i++)
             {
+                // A blank line, such as the one after a final newline, holds no letter.
+                if (linesString[i].Trim() == string.Empty) continue;
                 var lettersString = linesString[i].Split("\t");
                 Debug.LogError(lettersString[0]);
                 // Letter index is the line number minus one, then columns 1 and 2 become points
-                // (y) and copy count (z). A blank trailing line or a non-number throws here and
-                // stops the import.
+                // (y) and copy count (z). A non-number throws here and stops the import.
                 letters.Add(new Vector3Int(i - 1, int.Parse(lettersString[1]), int.Parse(lettersString[2])));
             }
         }

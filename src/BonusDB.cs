@@ -69,11 +69,17 @@ public class BonusDB : ScriptableObject
             return bonuses;
         }
 
+        // No more are asked for than pass the round and ownership filters, so the rerolls below
+        // always end.
+        int eligible = 0;
+        foreach (var b in bonuses)
+            if (b.minSpawnRound <= pd.rounds && !containBonuses.Contains(b.bonus)) eligible++;
+        size = Mathf.Min(size, eligible);
+
         for (int i = foundIndex.Count; i < size; i++)
         {
             int rand = MyRandom.Range(0, bonuses.Count);
-            // Rerolls until valid; if fewer than size bonuses pass the filters this loop never
-            // ends.
+            // Rerolls until valid.
             while (foundIndex.Contains(rand) || bonuses[rand].minSpawnRound> pd.rounds || containBonuses.Contains(bonuses[rand].bonus))
             {
                 rand = MyRandom.Range(0, bonuses.Count);

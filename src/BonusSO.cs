@@ -434,7 +434,7 @@ public class BonusSO : ScriptableObject
             // added to mult. It is not a one-off bonus.
             case Bonus.SAMELENGTH:
 
-                if (value4 == pd.words[pd.words.Count - 1].word.Length)
+                if (pd.words.Count > 0 && value4 == pd.words[pd.words.Count - 1].word.Length)
                 {
                     value += value2;
                 }
@@ -1148,7 +1148,7 @@ public class BonusSO : ScriptableObject
     /// <summary>
     /// Fills the {4} slot of the translated description. It returns "_" before GameManager exists
     /// and "" for cards that have no live value. The word-based cards read the last stored word,
-    /// which needs pd.words to be non-empty.
+    /// or "" before the first word.
     /// </summary>
     private string _currently
     {
@@ -1181,7 +1181,7 @@ public class BonusSO : ScriptableObject
                 case Bonus.FIRSTLETTER:
                 case Bonus.SAMELENGTH:
                 case Bonus.SINWORD:
-                    return pd.words[pd.words.Count - 1].word;
+                    return pd.words.Count > 0 ? pd.words[pd.words.Count - 1].word : "";
             }
 
             return "";

@@ -62,6 +62,8 @@ public class BonusVisualizer : MonoBehaviour
             // The Bonus folder under persistentDataPath has to exist already; the file is named
             // after the bonus.
             File.WriteAllBytes(Application.persistentDataPath + "/Bonus/" + bonusSO.bonus.ToString() + ".png", t.EncodeToPNG());
+            Destroy(sc);
+            Destroy(t);
         }
     }
 

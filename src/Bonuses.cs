@@ -77,9 +77,12 @@ public class Bonuses : MonoBehaviour
         newbonus.Setup(abe.bonusSO);
         newbonus.gameObject.SetActive(true);
 
-        // Offset uses the count before adding, so the new item's slot follows those already
-        // placed.
-        float yOffset = Utils.TargetXPos(1.5f, 0.15f, bonusItems.Count - 1, bonusItems.Count);
+        // Offset uses the count before adding, less the items of the columns before this one, so
+        // the new item's slot follows those already placed in its column.
+        int count = bonusItems.Count;
+        if (ct == content2) count -= max;
+        if (ct == content3) count -= max * 2;
+        float yOffset = Utils.TargetXPos(1.5f, 0.15f, count - 1, count);
         newbonus.transform.localPosition = new Vector3(0, -yOffset, 0);
 
         bonusItems.Add(newbonus);

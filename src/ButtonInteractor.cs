@@ -99,7 +99,8 @@ public class ButtonInteractor : MonoBehaviour
         // The flag is set before the icon null check, so buttons without an icon still gate hover
         // and click.
         interactability = true;
-        if (icon == null) return;
+        // Without an icon only the top's colour changes.
+        if (icon == null) { DOTween.To(() => top.Color, (Color v) => top.Color = v, activeColor, onOffEffectDuration); return; }
         Sequence seq = DOTween.Sequence();
         seq.Append(icon.transform.DOLocalRotate(Vector3.forward * startIconRotation, onOffEffectDuration, RotateMode.FastBeyond360).SetEase(Ease.Linear));
         seq.Join(DOTween.To(() => top.Color, (Color v) => top.Color = v, activeColor, onOffEffectDuration));
@@ -112,7 +113,7 @@ public class ButtonInteractor : MonoBehaviour
     void SetOff()
     {
         interactability = false;
-        if (icon == null) return;
+        if (icon == null) { DOTween.To(() => top.Color, (Color v) => top.Color = v, inactiveColor, onOffEffectDuration); return; }
         Sequence seq = DOTween.Sequence();
         // Spins a near full turn from the stored angle, e.g. 30 to 389 degrees; SetOn returns to
         // 30.

@@ -262,6 +262,9 @@ public class Cases : MonoBehaviour
                 //We have a letter to setu
                 if (currentLetter != null)
                     _cases[i].AssignLetter(currentLetter);
+                // A drop on the last slot itself: the dropped letter takes it.
+                else if (_cases[i].transform == _case)
+                    _cases[i].AssignLetter(ls);
                 break;
             }
             //We have a current letter
@@ -348,7 +351,7 @@ public class Cases : MonoBehaviour
         }
         if (nb < 0)
         {
-            if (_cases.Count + nb < 3) return;
+            if (_cases.Count - 1 < 3) return;
             int c = _cases.Count - 1;
             Destroy(_cases[c].gameObject);
             _cases.RemoveAt(c);

@@ -291,6 +291,14 @@ public class CasesScript : MonoBehaviour
             BonusSO bonus = ScriptableObject.CreateInstance<BonusSO>();
             bonus.LoadFromString(s);
             bonuses.Add(bonus);
+            // The loaded IMPROVEMULT bonus takes the place of the one that throws this slot's
+            // effect.
+            if (bonus.bonus == BonusSO.Bonus.IMPROVEMULT)
+            {
+                improveMultSO.OnBonusActivate -= OnImproveCase;
+                improveMultSO = bonus;
+                improveMultSO.OnBonusActivate += OnImproveCase;
+            }
         }
         BuildBonusList();
     }

@@ -26,7 +26,8 @@ public class CreditMaker : MonoBehaviour
         float posOffset = 0;
         foreach (var line in split)
         {
-            if(line == string.Empty) continue;
+            // Trimmed, so a blank line saved with Windows line endings is skipped too.
+            if(line.Trim() == string.Empty) continue;
             var lineSplit = line.Split('\t');
             // Assumes at least four tab fields per non-empty line; fewer fields throw.
             for (var index = 0; index < 4; index++)

@@ -32,11 +32,12 @@ public class DailyLBItem : MonoBehaviour
         {
             _avatar.material.SetTexture("_MainTex", avatarTexture);
             // Turns the textured avatar 180 degrees about Z to show the Steam image the right way
-            // up; the else branch resets this for reused rows.
+            // up; the else branch clears the texture and rotation for reused rows.
             _avatar.transform.localRotation = Quaternion.Euler(0, 0, 180);
         }
         else
         {
+            _avatar.material.SetTexture("_MainTex", null);
             _avatar.transform.localRotation = Quaternion.identity;
         }
         

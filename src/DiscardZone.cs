@@ -60,6 +60,7 @@ public class DiscardZone : MonoBehaviour
         }
 
         _letters.Clear();
+        EventBus<DiscardZoneAmount>.Trigger(new DiscardZoneAmount() { value = _letters.Count });
         SetNumberLetterState();
     }    
 

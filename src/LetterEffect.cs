@@ -20,10 +20,10 @@ public class LetterEffect : Effect
     {
         textMeshPro.transform.localPosition = Vector3.zero;
 
-        // In sober mode the text starts hidden and stays hidden because every tween below is
-        // skipped; only the 0.4 second interval runs before the effect turns off.
-        textMeshPro.transform.localScale = soberMode ? Vector3.zero : Vector3.one;
-        textMeshPro.alpha = soberMode ? 0 : 1;
+        // In sober mode the text shows at once and every tween below is skipped; only the 0.4
+        // second interval runs before the effect turns off. Otherwise it fades and grows in.
+        textMeshPro.transform.localScale = soberMode ? Vector3.one : Vector3.zero;
+        textMeshPro.alpha = soberMode ? 1 : 0;
 
         gameObject.SetActive(true);
 

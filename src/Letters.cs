@@ -175,8 +175,11 @@ public class Letters : MonoBehaviour
 
         if(letterSpacer.activateSpacer)
         {
-            // Drops the tile into the gap the spacer opened during the drag, then closes the gap.
+            // Drops the tile into the gap the spacer opened during the drag, then closes the gap;
+            // the list takes the same order as the hand.
             ls.transform.SetSiblingIndex(letterSpacer.spacerIndex);
+            _letters.Remove(ls);
+            _letters.Insert(ls.transform.GetSiblingIndex(), ls);
             letterSpacer.activateSpacer = false;
         }
     }
@@ -312,11 +315,16 @@ public class Letters : MonoBehaviour
     }
 
     /// <summary>
-    /// Wraps to the first tile after the last; a null or unknown tile also yields the first. Needs
-    /// a non-empty hand.
+    /// Wraps to the first tile after the last; a null or unknown tile also yields the first. An
+    /// empty hand yields null.
     /// </summary>
     public LetterScripts GetNextLetter(LetterScripts ls)
     {
+        if(_letters.Count == 0)
+        {
+            return null;
+        }
+
         if(ls == null)
         {
             return _letters[0];
@@ -338,6 +346,11 @@ public class Letters : MonoBehaviour
     /// </summary>
     public LetterScripts GetPreviousLetter(LetterScripts ls)
     {
+        if (_letters.Count == 0)
+        {
+            return null;
+        }
+
         if (ls == null)
         {
             return _letters[_letters.Count - 1];

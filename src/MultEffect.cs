@@ -9,15 +9,15 @@ public class MultEffect : Effect
     [SerializeField] private ParticleSystem ps;
 
     /// <summary>
-    /// Same flow as LetterEffect: hidden in sober mode, fade and scale in, hold 0.4 s, fade out
-    /// while moving up 0.2, then deactivate.
+    /// Same flow as LetterEffect: shown at once in sober mode, else fade and scale in, hold 0.4 s,
+    /// fade out while moving up 0.2, then deactivate.
     /// </summary>
     public override void Play()
     {
         textMeshPro.transform.localPosition = Vector3.zero;
 
-        textMeshPro.transform.localScale = soberMode ? Vector3.zero : Vector3.one;
-        textMeshPro.alpha = soberMode ? 0 : 1; 
+        textMeshPro.transform.localScale = soberMode ? Vector3.one : Vector3.zero;
+        textMeshPro.alpha = soberMode ? 1 : 0; 
 
         gameObject.SetActive(true);
 

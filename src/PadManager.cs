@@ -307,10 +307,11 @@ public class PadManager : MonoBehaviour
                     // The next letter is looked up before the click, because the click can move
                     // the clicked letter out of the rack.
                     LetterScripts nextLS = pm.letter.GetNextLetter(activeLS);
+                // With an empty hand no letter is selected, and the press does nothing.
                 if (padShift)
-                    activeLS.OnShiftClick();
+                    activeLS?.OnShiftClick();
                 else
-                    activeLS.OnClick();
+                    activeLS?.OnClick();
                     // The cursor then lands on the letter that followed the clicked one.
                     activeLS = nextLS;
                     break;

@@ -259,6 +259,8 @@ public class PartyManager : MonoBehaviour
         letters.LoadFromString(sg[LETTERSKEY]);
         discard.Clear();
         allCases.Clear();
+        // Tiles the current session left in trash are in the loaded hand or bag already.
+        trash.Clear();
         allCases.LoadFromString(sg[CASESKEY]);
 
         // The state machine trigger has to follow the zone loads so its init state sees the

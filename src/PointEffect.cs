@@ -17,10 +17,10 @@ public class PointEffect : Effect
 	public override void Play()
 	{
 		textMeshPro.transform.localPosition = Vector3.zero;
-		// In sober mode the text starts at zero scale and alpha and no tweens touch it, so it
-		// stays invisible while the sequence still runs its 0.4s interval.
-		textMeshPro.transform.localScale = soberMode ? Vector3.zero : Vector3.one;
-		textMeshPro.alpha = soberMode ? 0 : 1;
+		// In sober mode the text shows at full scale and alpha and no tweens touch it, for the
+		// sequence's 0.4s interval; otherwise it fades and grows in from zero.
+		textMeshPro.transform.localScale = soberMode ? Vector3.one : Vector3.zero;
+		textMeshPro.alpha = soberMode ? 1 : 0;
 		gameObject.SetActive(value: true);
 		Sequence sequence = DOTween.Sequence();
 		if (!soberMode) sequence.Append(textMeshPro.DOFade(1.0f, 0.2f));

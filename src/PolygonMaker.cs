@@ -159,6 +159,8 @@ public class PolygonMaker : MonoBehaviour
 
 
 
+        // The previous shape's mesh is freed before a new one replaces it.
+        if (mesh != null) Destroy(mesh);
         mesh = new Mesh();
         // Reversed to flip the winding order before triangulation.
         points.Reverse();

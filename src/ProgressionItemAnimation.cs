@@ -41,7 +41,8 @@ public class ProgressionItemAnimation : MonoBehaviour
         mainTF.gameObject.SetActive(false);
         mainTF.localScale = Vector3.zero;
         numberTF.localScale = Vector3.one;
-        numberTF.localPosition = Vector3.zero;
+        // The past state's tilt is undone too, as items are reused.
+        numberTF.SetLocalPositionAndRotation(Vector3.zero, Quaternion.identity);
         roundTMP.transform.localPosition = new Vector3(0, 1.2f, -0.03f);
         roundTMP.transform.localScale = Vector3.one * 0.7f;
         rewardTMP.gameObject.SetActive(true);
@@ -69,7 +70,7 @@ public class ProgressionItemAnimation : MonoBehaviour
             roundTMP.transform.localPosition = roundPos;
             roundTMP.transform.localScale = roundScale * Vector3.one;
             numberTF.localScale = numberScale * Vector3.one;
-            numberTF.localPosition = numberPos;
+            numberTF.SetLocalPositionAndRotation(numberPos, Quaternion.identity);
             mainTF.transform.localScale = mainScale * Vector3.one;
         }
         else
@@ -79,6 +80,7 @@ public class ProgressionItemAnimation : MonoBehaviour
             seq.Join(roundTMP.transform.DOScale(roundScale, duration));
             seq.Join(numberTF.DOScale(numberScale, duration));
             seq.Join(numberTF.DOLocalMove(numberPos, duration, false));
+            seq.Join(numberTF.DOLocalRotate(Vector3.zero, duration));
             seq.Join(mainTF.transform.DOScale(mainScale, delay));
         
             seq.Play();

@@ -20,6 +20,9 @@ public class ResizeWindow : MonoBehaviour
 	{
         lastWidth = Screen.width;
         lastHeight = Screen.height;
+        // The first adjustment compares against the size at start.
+        currentWidth = Screen.width;
+        currentHeight = Screen.height;
         QualitySettings.vSyncCount = 1;
     }
 

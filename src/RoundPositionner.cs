@@ -44,9 +44,9 @@ public class RoundPositionner : MonoBehaviour
         float xTo = rounds[rounds.Count - 1].transform.localPosition.x - xFrom;
         for (int i = 0; i < discBetween; i++)
         {
-            // Dividing by discBetween + 2 keeps every disc strictly inside the span; with 4 discs
-            // the ratios are 1/6 to 4/6, so the last gap is twice the others.
-            float ratio = (i + 1) / (discBetween + 2f);
+            // Dividing by discBetween + 1 keeps every disc strictly inside the span and the gaps
+            // even; with 4 discs the ratios are 1/5 to 4/5.
+            float ratio = (i + 1) / (discBetween + 1f);
             var disc = progressionPanel.GetFreeDisc();
             disc.transform.SetParent(transform);
             disc.transform.localPosition = GetPosFromX(xFrom + xTo * ratio);

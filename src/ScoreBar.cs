@@ -30,6 +30,7 @@ public class ScoreBar : MonoBehaviour
     private void OnDestroy()
     {
         EventBus<StringEvent>.Unsubscribe(SetBar);
+        scoreSoundInstance.release();
     }
 
     void SetBar(StringEvent se)
@@ -37,9 +38,8 @@ public class ScoreBar : MonoBehaviour
         if (se.id != eventID)
             return;
 
-        // Compared with the incoming value before it is scaled, while the bar holds values from 0
-        // to 1.
-        bool isIncreasing = se.value > _value;
+        // The incoming percentage is scaled to the bar's 0 to 1 before the comparison.
+        bool isIncreasing = se.value * 0.01f > _value;
 
         // The event value is a percentage; 100 tweens the bar to 1.0 over 0.6 s.
         DOTween.To(() => _value, v =>

@@ -17,7 +17,9 @@ public class ScreenShoter : MonoBehaviour
     {
 		yield return new WaitForEndOfFrame();
 		// Supersampled by 4, so a 1920x1080 window writes a 7680x4320 image.
-		var bytes = ScreenCapture.CaptureScreenshotAsTexture(4).EncodeToPNG();
+		var texture = ScreenCapture.CaptureScreenshotAsTexture(4);
+		var bytes = texture.EncodeToPNG();
+		Destroy(texture);
 		// Same base name each time, so earlier captures are overwritten.
 		File.WriteAllBytes(Application.dataPath + "/" + baseName + ".png", bytes);
 	}

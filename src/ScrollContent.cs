@@ -53,7 +53,7 @@ public class ScrollContent : MonoBehaviour
     {
         get
         {
-            return new Rect((Vector2)boxCollider2D.bounds.size * -.5f + (Vector2)transform.position + boxCollider2D.offset, boxCollider2D.bounds.size);
+            return new Rect((Vector2)boxCollider2D.bounds.size * -.5f + (Vector2)transform.TransformPoint(boxCollider2D.offset), boxCollider2D.bounds.size);
         }
     }
 

@@ -55,6 +55,13 @@ public class SteamScript : MonoBehaviour
         getLeaderboardHandleCallbacks.Add(leaderboardName, callback);
 
         SteamAPICall_t handle = SteamUserStats.FindOrCreateLeaderboard(leaderboardName, ELeaderboardSortMethod.k_ELeaderboardSortMethodDescending, ELeaderboardDisplayType.k_ELeaderboardDisplayTypeNumeric);
+        // A call result per lookup, so lookups for other names don't cancel it; a failed lookup
+        // frees its name for the next request.
+        leaderboardFindResult = CallResult<LeaderboardFindResult_t>.Create((result, failure) =>
+        {
+            if (failure || result.m_bLeaderboardFound == 0) getLeaderboardHandleCallbacks.Remove(leaderboardName);
+            OnLeaderboardFindResult(result, failure);
+        });
         leaderboardFindResult.Set(handle);
     }
 
@@ -101,6 +108,12 @@ public class SteamScript : MonoBehaviour
 		// 10 are requested.
 		SteamAPICall_t handle = SteamUserStats.DownloadLeaderboardEntries(leaderboardHandle, leaderboardType[typeIndex], 0, 10);
 
+		// As for lookups: a call result per download, and a failed one frees its leaderboard.
+		leaderboardScoresDownloaded = CallResult<LeaderboardScoresDownloaded_t>.Create((result, failure) =>
+		{
+			if (failure) getLeaderboardScoreCallbacks.Remove(leaderboardName);
+			OnLeaderboardScoresDownloaded(result, failure);
+		});
 		leaderboardScoresDownloaded.Set(handle);
     }
 
@@ -129,8 +142,7 @@ public class SteamScript : MonoBehaviour
 			return;
 		}
 
-		// A new CallResult per upload replaces the previous one, so an earlier pending upload
-		// loses its callback.
+		// A new CallResult per upload, so an earlier pending upload keeps its callback.
 		leaderboardScoreUploaded = CallResult<LeaderboardScoreUploaded_t>.Create(OnLeaderboardScoreUploaded);
 
 		// KeepBest makes the server ignore scores lower than the stored one.
@@ -268,8 +280,7 @@ public class SteamScript : MonoBehaviour
         if (!SteamManager.Initialized)
             return false;
 
-        SteamRemoteStorage.FileDelete(filename);
-        return true;
+        return SteamRemoteStorage.FileDelete(filename);
     }
 
     public string LoadFile(string filename)

@@ -101,11 +101,11 @@ public class TMPEventReceiver : MonoBehaviour
         var dir = Vector3.right * -Mathf.Sign(direction) * .5f;
         transform.localPosition = basePos + dir;
 
-        // Hides the text during the slide. Nothing shown here restores alpha.
+        // Hides the text during the slide; it shows again with the new value.
         _Text.alpha = 0;
         Sequence seq = DOTween.Sequence();
-        seq.Append(transform.DOMove(basePos, 0.25f));
-        seq.AppendCallback(() => { ChangeValue(value); });
+        seq.Append(transform.DOLocalMove(basePos, 0.25f));
+        seq.AppendCallback(() => { ChangeValue(value); _Text.alpha = 1; });
 
         return seq;
     }
@@ -123,8 +123,7 @@ public class TMPEventReceiver : MonoBehaviour
 
     void ChangeValue(long value)
     {
-        // Resets the scale to one, not to baseScale.
-        transform.localScale = Vector3.one;
+        transform.localScale = baseScale;
 
         if (_Text != null)
         {

@@ -16,16 +16,19 @@ public class Transition : MonoBehaviour
     private GameObject _active;
     private GameObject _next;
     private UnityEngine.Events.UnityAction callback;
+    private bool switched;
 
     public void SwitchUIPanel(GameObject active, GameObject next, UnityEngine.Events.UnityAction c = null)
     {
         _active = active;
         _next = next;
         callback = c;
-        // A request while the animation plays only replaces the pending panels and callback; the
-        // last request wins.
-        if (!anim.isPlaying)
+        // A request while the animation plays, before its midpoint, only replaces the pending
+        // panels and callback; the last request wins. Past the midpoint the animation starts over.
+        if (!anim.isPlaying || switched)
         {
+            switched = false;
+            anim.Stop();
             anim.Play();
             FMODUnity.RuntimeManager.PlayOneShot(SoundManager.Instance.transition);
         }
@@ -37,6 +40,7 @@ public class Transition : MonoBehaviour
     {
         _active?.SetActive(false);
         _next?.SetActive(true);
+        switched = true;
         callback?.Invoke();
     }
 }

@@ -126,6 +126,7 @@ public class TutoReward : MonoBehaviour
 
     private void Show()
     {
+        enabled = true;
         // Activation comes after the sound and before the tweens; tweens on inactive objects still
         // run but would not render.
         RuntimeManager.PlayOneShot(SoundManager.Instance.tutoRewardShow);
@@ -154,6 +155,8 @@ public class TutoReward : MonoBehaviour
 
     private void Hide()
     {
+        // Keys are not read again until the next pop-up shows, so the close runs once.
+        enabled = false;
         RuntimeManager.PlayOneShot(SoundManager.Instance.tutoRewardHide);
         // Background waits 0.4 s so the texts, which leave in reverse stagger, slide out first.
         DOTween.To(() => size, v =>
@@ -181,8 +184,7 @@ public class TutoReward : MonoBehaviour
 
     private void Update()
     {
-        // Runs only while active, yet a second key press during the close animation starts Hide
-        // again.
+        // Runs only while active and not closing.
         if (Input.anyKeyDown)
         {
             Hide();

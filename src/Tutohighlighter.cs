@@ -15,6 +15,13 @@ public class Tutohighlighter : MonoBehaviour
         height = rectangle.Height;
     }
 
+    void OnDisable()
+    {
+        // Back to the base size, so the next enable does not take a swollen size as its base.
+        rectangle.Width = width;
+        rectangle.Height = height;
+    }
+
     void Update()
     {
         // x runs 0 to 1 and back over 2*period; squaring eases the start of the swell.

@@ -129,7 +129,7 @@ public class VictoryPanel : MonoBehaviour
 
         // Runs after the last tween has started, re-laying out the scroll bounds and focusing
         // nothing, which hands scrolling back to the player.
-        Invoke("SetFocus", timer + 0.3f);
+        Invoke(nameof(AllowMove), timer + 0.3f);
 
         if (pd.gameMode == PartyData.GameMode.DAILY)
         {

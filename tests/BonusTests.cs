@@ -64,6 +64,7 @@ public class BonusTests : GameTest
 	[InlineData("QUAD", 20, 6)]           // ONFINAL: x4 points, halved to x2 for a word over 4 letters
 	[InlineData("ZORRO", 10, 9)]          // ONDRAW: +3 for the z drawn, paid as mult on submit
 	[InlineData("SCOREDISCARD", 20, 6)]   // ONDISCARD: +5 points per 5 points rerolled (z: 10)
+	[InlineData("SAMELENGTH", 10, 6)]     // ONSUBMIT: its mult (0) grows with a word as long as the last; none before the first
 	public void ABonusChangesTheWordAsItsDescriptionSays(string bonus, double point, double mult)
 	{
 		StartWith(bonus);

@@ -1,5 +1,7 @@
 using System.Linq;
 using System.Text.RegularExpressions;
+using TMPro;
+using UnityEngine;
 using Xunit;
 
 public class ClassicRunTests : GameTest
@@ -11,6 +13,11 @@ public class ClassicRunTests : GameTest
 		Assert.Equal("deegmorsuz", new string(Hand.OrderBy(c => c).ToArray()));
 		player.Execute("click tile_d");
 		player.Execute("type oz");
+		// A tile dropped on the last slot's insert marker takes that slot, and a click sends it back.
+		player.Execute("drag tile_r case9/insert");
+		Assert.Equal("r", Player.Find("case9/tile").GetComponent<LetterScripts>().letterData.GetLetter());
+		player.Execute("click case9/tile");
+		Assert.Contains('r', Hand);
 		player.Execute("drag tile_e case4");
 		player.Execute("drag tile_s case5");
 		// A dragged tile is left by the pointer: clicking it back and dragging it again goes smoothly.
@@ -26,6 +33,21 @@ public class ClassicRunTests : GameTest
 		Assert.Equal(expected, gm.partyData.score);
 		Assert.Contains($"score: {expected}", player.Show());
 		Assert.Equal(2, gm.partyData.lives);
+	}
+
+	[Fact]
+	public void InChillModeTheGainedPointsShowAtOnce()
+	{
+		ToMainMenu();
+		foreach (var line in new[] { "click options", "click chillMode", "click optionsBack" })
+			player.Execute(line);
+		Assert.True(gm.options.chillMode);
+		StartClassic();
+		player.Execute("type dozes");
+		player.Key("Return");
+		TextMeshPro Shown() => Engine.AllObjects.FirstOrDefault(g => g.activeInHierarchy && g.GetComponent<PointEffect>() != null)?.GetComponentInChildren<TextMeshPro>();
+		Assert.True(RunUntil(() => Shown() != null));
+		Assert.Equal((1f, Vector3.one), (Shown().alpha, Shown().transform.localScale));
 	}
 
 	[Fact]

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -51,6 +52,12 @@ public class DailyTests : GameTest
 	public void DailyRunIsRankedAndTheBoardKeepsTheBest()
 	{
 		ToMainMenu();
+		// Two boards asked for back to back: each is looked up and downloaded.
+		var answered = new List<string>();
+		foreach (var name in new[] { "board1", "board2" })
+			gm.steam.GetLeaderboardScores(name, 0, r => answered.Add(name));
+		player.Wait(1);
+		Assert.Equal(new[] { "board1", "board2" }, answered.OrderBy(b => b));
 		string hand = StartDaily(), secondHand = null;
 		Assert.Equal(gm.gameData.dailySeed, gm.partyData.seed);
 		player.Execute("click menu");

@@ -28,6 +28,14 @@ public class DiscardTests : GameTest
 		foreach (char c in kept) drawn = drawn.Remove(drawn.IndexOf(c), 1);
 		Assert.DoesNotContain(drawn, c => "zm".Contains(c));
 		Assert.Equal(discarded.AsEnumerable().Reverse(), gm.party.letterBag.bag.TakeLast(2));
+
+		// A run left with a tile in the zone: the next run's reroll button waits for a discard.
+		player.Execute("key LeftShift+" + char.ToUpper(Hand[0]));
+		Assert.True(Player.Find("reroll").GetComponent<Button3D>().interactable);
+		player.Execute("click menu");
+		StartClassic();
+		Assert.Equal(0, Zone.Count);
+		Assert.False(Player.Find("reroll").GetComponent<Button3D>().interactable);
 	}
 
 	[Fact]

@@ -38,11 +38,13 @@ public class SaveTests : GameTest
 		StartClassic();
 		PlayWord("do");
 		WaitFor("SetWord");
-		string saved = Run();
+		string saved = Run(), achievements = gm.achievementsManager.SaveToString();
 		var save = File.ReadAllBytes(SaveFile);
 		// The draw the first run makes once it resumes this save.
 		player.Execute("click menu");
 		Resume();
+		// The run's letters and vowels for the achievements come back as they were, no empty one added.
+		Assert.Equal(achievements, gm.achievementsManager.SaveToString());
 		string expected = NextDraw();
 
 		File.WriteAllBytes(SaveFile, save); // that run's later draws saved over it

@@ -20,6 +20,13 @@ public class StartTests : GameTest
 		Assert.Contains("playLabel: " + chosen, player.Show());
 		player.Execute("click play");
 		Assert.True(Active("LevelSelect"));
+
+		// A click on the menu as it shows, while the transition still plays, is not lost.
+		player.Click("back");
+		player.Wait(0.7f);
+		player.Click("options");
+		player.Wait(2);
+		Assert.True(Active("optionsBack") && !Active("MainMenu"));
 	}
 
 	[Fact]

@@ -47,6 +47,12 @@ public class SurfaceTests : GameTest
 		// The results stand one under another, so the picture frames the whole list.
 		var rows = Engine.AllObjects.Where(g => g.activeInHierarchy && g.GetComponent<EndItemWord>() != null).Select(g => g.transform.position.y).ToList();
 		Assert.Equal(3, rows.Distinct().Count());
+		// The cascade over, the view lets the list go: moved by the player, it stays.
+		var words = Player.Find("words").transform;
+		var moved = words.localPosition + Vector3.up;
+		words.localPosition = moved;
+		player.Wait(1);
+		Assert.Equal(moved, words.localPosition);
 		var cam = Camera.main;
 		float size = cam.orthographicSize;
 		player.Execute("click picture");
@@ -74,7 +80,7 @@ public class SurfaceTests : GameTest
 		player.Wait(0.3f);
 		Assert.Equal(1000, Screen.width);
 		player.Wait(0.5f);
-		Assert.Contains("screen: 1600x1000", player.Show());
+		Assert.Contains("screen: 1000x625", player.Show());
 		Assert.InRange(Camera.main.orthographicSize, 5.49f, 5.52f);
 
 		player.Execute("resize 2400 1000");
@@ -107,6 +113,15 @@ public class SurfaceTests : GameTest
 		foreach (var line in new[] { "button Validate", "axis Trigger 0" })
 			player.Execute(line);
 		Assert.Equal(rerolls - 1, gm.partyData.discard);
+
+		// An empty hand (nine tiles in the slots, one discarded): a move and a press select nothing.
+		player.Wait(5);
+		player.Execute("type " + Hand.Substring(0, 9));
+		player.Execute("key LeftShift+" + char.ToUpper(Hand[0]));
+		Assert.Equal("", Hand);
+		foreach (var line in new[] { "axis Horizontal 0", "axis Horizontal 1", "button MainBtn" })
+			player.Execute(line);
+		Assert.Equal("", Hand);
 	}
 
 	[Fact]

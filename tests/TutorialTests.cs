@@ -50,11 +50,18 @@ public class TutorialTests : GameTest
 		StartTutoRun();
 		gm.partyData.letterToImprove = 1;
 		gm.partyData.boldLetterToAdd = 1;
+		gm.partyData.jokerToAdd = 1;
 		player.Execute("click next");
 		player.Execute("wait 3");
 		Assert.True(Active("tutoReward"));
-		Assert.Contains(Translation.Get("game_BOLD").Split('{')[0], player.Show());
+		Assert.Contains(Translation.Get("game_JOKER").Split('{')[0], player.Show());
 		Assert.False(gm.partyData.firstBold);
+		// Two quick keys close the first pop-up once: the next one stays up until its own key.
+		player.Key("Tab");
+		player.Key("Tab");
+		player.Execute("wait 1");
+		Assert.True(Active("tutoReward"));
+		Assert.Contains(Translation.Get("game_BOLD").Split('{')[0], player.Show());
 		player.Execute("key Tab");
 		player.Execute("wait 1");
 		Assert.False(Active("tutoReward"));

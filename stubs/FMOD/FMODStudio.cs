@@ -39,6 +39,11 @@ namespace FMOD.Studio
 		{
 			return RESULT.OK;
 		}
+
+		public RESULT release()
+		{
+			return RESULT.OK;
+		}
 	}
 
 	public struct VCA

@@ -105,6 +105,7 @@ namespace UnityEngine
 		float time;
 		public bool isPlaying => playing != null;
 		public bool Play() => Play(clip);
+		public void Stop() => playing = null;
 		bool Play(AnimationClip c)
 		{
 			if (c == null) return false;
