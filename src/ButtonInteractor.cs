@@ -99,11 +99,11 @@ public class ButtonInteractor : MonoBehaviour
         // The flag is set before the icon null check, so buttons without an icon still gate hover
         // and click.
         interactability = true;
-        // Without an icon only the top's colour changes.
-        if (icon == null) { DOTween.To(() => top.Color, (Color v) => top.Color = v, activeColor, onOffEffectDuration); return; }
+        // The top's colour changes with or without an icon.
+        DOTween.To(() => top.Color, (Color v) => top.Color = v, activeColor, onOffEffectDuration);
+        if (icon == null) return;
         Sequence seq = DOTween.Sequence();
         seq.Append(icon.transform.DOLocalRotate(Vector3.forward * startIconRotation, onOffEffectDuration, RotateMode.FastBeyond360).SetEase(Ease.Linear));
-        seq.Join(DOTween.To(() => top.Color, (Color v) => top.Color = v, activeColor, onOffEffectDuration));
         seq.Join(icon.DOShakeScale(.5f, onOffEffectDuration, 10));
         seq.OnComplete(delegate { icon.transform.localScale = initscale; });
         seq.Play();
@@ -113,12 +113,12 @@ public class ButtonInteractor : MonoBehaviour
     void SetOff()
     {
         interactability = false;
-        if (icon == null) { DOTween.To(() => top.Color, (Color v) => top.Color = v, inactiveColor, onOffEffectDuration); return; }
+        DOTween.To(() => top.Color, (Color v) => top.Color = v, inactiveColor, onOffEffectDuration);
+        if (icon == null) return;
         Sequence seq = DOTween.Sequence();
         // Spins a near full turn from the stored angle, e.g. 30 to 389 degrees; SetOn returns to
         // 30.
         seq.Append(icon.transform.DOLocalRotate(Vector3.forward * (startIconRotation + 359), onOffEffectDuration, RotateMode.FastBeyond360).SetEase(Ease.Linear));
-        seq.Join(DOTween.To(() => top.Color, (Color v) => top.Color = v, inactiveColor, onOffEffectDuration));
         seq.Join(icon.DOShakeScale(.5f, onOffEffectDuration, 10));
         seq.OnComplete(delegate { icon.transform.localScale = initscale; });
         seq.Play();

@@ -22,9 +22,6 @@ public class SteamScript : MonoBehaviour
 
     private void Awake()
     {
-        leaderboardFindResult = CallResult<LeaderboardFindResult_t>.Create(OnLeaderboardFindResult);
-        leaderboardScoresDownloaded = CallResult<LeaderboardScoresDownloaded_t>.Create(OnLeaderboardScoresDownloaded);
-
         if (SteamManager.Initialized)
         {
             SteamUserStats.RequestCurrentStats();

@@ -62,9 +62,12 @@ namespace UnityEngine
 				if (!invokes.Contains(i)) continue;
 				invokes.Remove(i);
 				if (i.action != null) { try { i.action(); } catch (Exception e) { Debug.LogException(e); } }
-				// As the engine does, Invoke calls a method that takes no parameter, and only such a one.
-				else if (!i.target.destroyed && Messages.Find(i.target.GetType(), i.method)?.GetParameters().Length == 0) Messages.Call(i.target, i.method);
-				else if (!i.target.destroyed) Debug.LogError($"Trying to Invoke method: {i.target.GetType().Name}.{i.method} couldn't be called.");
+				else if (!i.target.destroyed)
+				{
+					// As the engine does, Invoke calls a method that takes no parameter, and only such a one.
+					if (Messages.Find(i.target.GetType(), i.method)?.GetParameters().Length == 0) Messages.Call(i.target, i.method);
+					else Debug.LogError($"Trying to Invoke method: {i.target.GetType().Name}.{i.method} couldn't be called.");
+				}
 			}
 		}
 
