@@ -527,7 +527,7 @@ public class AchievementsManager : MonoBehaviour
             if(aee.energy >= 10)achievements["ACH_WIN10ENERGY"].AddValue(1);
 
             bool sameFirst = true;
-            bool lessThan7 = true;
+            bool notLessThan7 = true;
             bool notMoreThan4 = true;
             // Reads the first letter of the first word, so a win needs at least one recorded word.
             char toCheck = words[0][0];
@@ -535,9 +535,9 @@ public class AchievementsManager : MonoBehaviour
             {
                 if(words[i][0] != toCheck) sameFirst = false;
                 if(words[i].Length > 4) notMoreThan4 = false; 
-                if(words[i].Length < 7)lessThan7 = false;
+                if(words[i].Length < 7)notLessThan7 = false;
             }
-            if(lessThan7) achievements["ACH_WIN7"].AddValue(1); 
+            if(notLessThan7) achievements["ACH_WIN7"].AddValue(1); 
             if(notMoreThan4) achievements["ACH_WIN4"].AddValue(1); 
 
             if(sameFirst) achievements["ACH_WINSAMELETTER"].AddValue(1); 

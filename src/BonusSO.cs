@@ -950,9 +950,9 @@ public class BonusSO : ScriptableObject
             // comparison. The bonus fires only when the same letter appears twice in a row. The
             // stored letter is saved by SaveToString.
             case Bonus.CONSECUTIVE:
-                string newString = bonusLetter;
+                string previousLetter = bonusLetter;
                 bonusLetter = tbe.letterScripts.letterData.GetLetter();
-                if (newString != bonusLetter)
+                if (previousLetter != bonusLetter)
                 {
                     return;
                 }

@@ -46,29 +46,29 @@ public class BonusTrailer : MonoBehaviour
             float x = Random.Range(bounds.min.x, bounds.max.x) * reductionRatio;
             float y = Random.Range(bounds.min.y, bounds.max.y) * reductionRatio;
 
-            var g = 0;
-            Vector3 go = new Vector3();
-            go.x = x;
-            go.y = y;
+            var retries = 0;
+            Vector3 pos = new Vector3();
+            pos.x = x;
+            pos.y = y;
             // At most 50 retries; after that the last candidate is kept even if it overlaps.
-            while (IsTooClose(go) && g < 50)
+            while (IsTooClose(pos) && retries < 50)
             {
                 x = Random.Range(bounds.min.x, bounds.max.x) * reductionRatio;
                 y = Random.Range(bounds.min.y, bounds.max.y) * reductionRatio;
-                go.x = x;
-                go.y = y;
-                g++;
+                pos.x = x;
+                pos.y = y;
+                retries++;
             }
 
-            go.z = z;
-            posList.Add(go);
+            pos.z = z;
+            posList.Add(pos);
             Quaternion rotation = Quaternion.Euler(0, 0, Random.Range(-15f, 15f));
-            var gameObject = Instantiate(bonusPrefab, transform);
-            gameObject.transform.SetPositionAndRotation(go, rotation);
-            gameObject.transform.localScale = Vector3.one * 1.3f;
-            gameObject.transform.DOScale(Vector3.one, 0.2f);
-            gameObject.GetComponent<BonusItem>().Setup(bonusDB.GetBonusFromIndex(i % bonusDB.numberOfBonuses));
-            gameObject.SetActive(true);
+            var card = Instantiate(bonusPrefab, transform);
+            card.transform.SetPositionAndRotation(pos, rotation);
+            card.transform.localScale = Vector3.one * 1.3f;
+            card.transform.DOScale(Vector3.one, 0.2f);
+            card.GetComponent<BonusItem>().Setup(bonusDB.GetBonusFromIndex(i % bonusDB.numberOfBonuses));
+            card.SetActive(true);
 
             yield return new WaitForSeconds(waitTime);
             // The delay shrinks geometrically: 0.75, then about 0.71, then about 0.68, and so on.
