@@ -1342,7 +1342,7 @@ public class BonusSO : ScriptableObject
 
         foreach (LetterData letterData in gm.party.GetAllLetters())
         {
-            if (letterData.GetLetter() == letter && (object)letterData != (object)ld)
+            if (letterData.GetLetter() == letter && letterData != ld)
             {
                 letterData.AddPoint(value);
             }
