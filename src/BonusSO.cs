@@ -1176,8 +1176,7 @@ public class BonusSO : ScriptableObject
                 case Bonus.SAVING:
                     return pd.discard.ToString();
                 case Bonus.TRIPLE:
-                    float test = value3 % 3;
-                    return test.ToString();
+                    return (value3 % 3).ToString();
                 case Bonus.FIRSTLETTER:
                 case Bonus.SAMELENGTH:
                 case Bonus.SINWORD:
