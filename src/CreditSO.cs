@@ -104,8 +104,7 @@ public class CreditsSO : ScriptableObject
 
     public void Load()
     {
-        string data = string.Empty;
-        data = GameManager.instance.steam.LoadFile("credits.dat");
+        string data = GameManager.instance.steam.LoadFile("credits.dat");
 
         // No saved file leaves the asset's own found flags in place.
         if (data == string.Empty)

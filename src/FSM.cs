@@ -164,9 +164,7 @@ public class FSM
 
         _isDirty = false;
 
-        string nextStateName = string.Empty;
-
-        if (_currentState.Evaluate(out nextStateName))
+        if (_currentState.Evaluate(out string nextStateName))
         {
             // The target state name must exist in states or the lookup throws.
             _nextState = states[nextStateName];
