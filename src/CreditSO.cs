@@ -43,14 +43,14 @@ public class CreditsSO : ScriptableObject
         n = n.Replace("*", "[A-Za-z]");
         Regex re = new Regex(n);
 
-        foreach(string n1 in names)
+        foreach(string creditName in names)
         {
-            if (n1.Length != length)
+            if (creditName.Length != length)
                 continue;
             
             // IsMatch is not anchored, but the equal-length check makes a match cover the whole
             // name unless the pattern holds other regex syntax.
-            if (re.IsMatch(n1))
+            if (re.IsMatch(creditName))
                 return true;
         }
 
@@ -113,17 +113,17 @@ public class CreditsSO : ScriptableObject
         // This overwrites all three lists from the saved JSON, names included.
         JsonUtility.FromJsonOverwrite(data, this);
         int c = 0;
-        foreach (var c1 in specials)
+        foreach (var creditsKV in specials)
         {
-            if (c1.found) c++;
+            if (creditsKV.found) c++;
         }
-        foreach (var c1 in earlyTester)
+        foreach (var creditsKV in earlyTester)
         {
-            if (c1.found) c++;
+            if (creditsKV.found) c++;
         }
-        foreach (var c1 in thanks)
+        foreach (var creditsKV in thanks)
         {
-            if (c1.found) c++;
+            if (creditsKV.found) c++;
         }
         
         // Recounts found entries so the achievement total follows the loaded state.

@@ -96,11 +96,11 @@ public class GameData : ScriptableObject
     public void LoadUsedBonus()
     {
         // Bonus names are stored as one string joined with ';'.
-        string[] ballsStrings = GameManager.instance.steam.LoadFile("bonuses.dat").Split(";");
+        string[] bonusStrings = GameManager.instance.steam.LoadFile("bonuses.dat").Split(";");
         
         bonusUsed = new HashSet<string>();
         
-        foreach (var bonus in ballsStrings)
+        foreach (var bonus in bonusStrings)
         {
             // The trailing ';' written by SaveUsedBonus leaves an empty last entry, which is
             // skipped here.
