@@ -43,7 +43,7 @@ public class ListContent : MonoBehaviour, IPaletteElement
             // Title sits above the content, half of title area and border above its extra height.
             float y = (contentSize.y + titleAreaSize + borderSize )* .5f;
             title.transform.localPosition = new Vector3(0, y, 0);
-            ((TMP_Text)title).rectTransform.sizeDelta = new Vector2(contentSize.x,1);
+            title.rectTransform.sizeDelta = new Vector2(contentSize.x,1);
         }
         RefreshColorPalette();
     }
