@@ -44,11 +44,9 @@ public class LevelSelect : MonoBehaviour
 
     void CheckSaveGame()
     {
-        string dataFileContent = string.Empty;
-
         // A Steam save is preferred; PlayerPrefs is read only when the Steam file comes back
         // empty.
-        dataFileContent = gm.steam.LoadFile("currentgame.dat");
+        string dataFileContent = gm.steam.LoadFile("currentgame.dat");
         if(dataFileContent == string.Empty)
             dataFileContent = PlayerPrefs.GetString("CURRENTGAME", string.Empty);
 

@@ -32,14 +32,12 @@ public class Options : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        TwitchIRCManager ttc = gm.twitchManager;
-        ttc.onConnection += onTwitchConnection;
+        gm.twitchManager.onConnection += onTwitchConnection;
     }
 
     private void OnDestroy()
     {
-        TwitchIRCManager ttc = gm.twitchManager;
-        ttc.onConnection -= onTwitchConnection;
+        gm.twitchManager.onConnection -= onTwitchConnection;
     }
 
     private void OnEnable()
