@@ -35,12 +35,12 @@ public class LetterInBagToolTip : MonoBehaviour
 
 
         // Index 26 and up lie past the 26 alphabet letters and mark the special letters.
-        if (letterData.indexOfLetter == 26)
+        if (letterData.indexOfLetter == LetterData.JOKER)
         {
             tooltip.text += "\nJOKER, replace any letter\nDestroyed after played";
         }
 
-        if (letterData.indexOfLetter == 27)
+        if (letterData.indexOfLetter == LetterData.EXCLAMATION)
         {
             tooltip.text += "\nWith this, any letters count as a valid word\nDestroyed after played";
         }

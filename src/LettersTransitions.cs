@@ -22,7 +22,7 @@ public class LettersTransitions : MonoBehaviour
     {
         if(Input.GetKeyDown(KeyCode.Space))
         {
-            Translation.language = 1;
+            Translation.language = Language.English;
             mainmenu.SetActive(false);
             StartCoroutine(SpawnLetter());
         }
