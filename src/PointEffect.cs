@@ -30,7 +30,7 @@ public class PointEffect : Effect
 		if (!soberMode) sequence.Join(textMeshPro.transform.DOLocalMoveY(textMeshPro.transform.localPosition.y + 0.2f, 0.1f));
 		// Deactivation waits for the sequence, so the object stays active for about 0.8s normally
 		// and 0.4s in sober mode.
-		sequence.onComplete = (TweenCallback)delegate
+		sequence.onComplete = delegate
 		{
 			DeActivate();
 		};

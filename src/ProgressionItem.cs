@@ -49,7 +49,7 @@ public class ProgressionItem : MonoBehaviour
     public void LoadPast()
     {
         long score = 0;
-        ((TMP_Text)targetTMP).text = Translation.Get("game_SCORE");
+        targetTMP.text = Translation.Get("game_SCORE");
         // Only words whose round equals this item's round are shown, and the score is their sum,
         // so words from other rounds never count here.
         for (int i = 0; i < pd.words.Count; i++)
@@ -64,7 +64,7 @@ public class ProgressionItem : MonoBehaviour
                 score += wordAndPoint.points;
             }
         }
-        ((TMP_Text)target).text = score.ToString();
+        target.text = score.ToString();
         state = State.PAST;
         roundRewards.gameObject.SetActive(false);
         animator.SetPast(true);
@@ -120,8 +120,8 @@ public class ProgressionItem : MonoBehaviour
     /// </summary>
     public void Setup(int round)
     {
-        ((TMP_Text)title).text = round.ToString();
-        ((TMP_Text)target).text = string.Format("{0}", pd.GetTargetFromRound(round));
+        title.text = round.ToString();
+        target.text = string.Format("{0}", pd.GetTargetFromRound(round));
 
         _round = round;
         roundRewards.Init();
@@ -139,7 +139,7 @@ public class ProgressionItem : MonoBehaviour
     {
         long score = 0;
         long tmpScore = 0;
-        ((TMP_Text)targetTMP).text = Translation.Get("game_SCORE");
+        targetTMP.text = Translation.Get("game_SCORE");
         for (int i = 0; i < pd.words.Count; i++)
         {
             WordAndPoint wordAndPoint = pd.words[i];
@@ -150,7 +150,7 @@ public class ProgressionItem : MonoBehaviour
                 item.Setup(wordAndPoint.word, false);
                 item.gameObject.SetActive(true);
                 score += wordAndPoint.points;
-                DOTween.To(()=> tmpScore, (v) => { ((TMP_Text)target).text = v.ToString();tmpScore = v;}, score, 0.35f).OnStart(() =>{scoreWritingInstance.start();}).OnComplete(() =>{scoreWritingInstance.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT); });
+                DOTween.To(()=> tmpScore, (v) => { target.text = v.ToString();tmpScore = v;}, score, 0.35f).OnStart(() =>{scoreWritingInstance.start();}).OnComplete(() =>{scoreWritingInstance.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT); });
                 yield return new WaitForSeconds(0.4f);
             }
         }

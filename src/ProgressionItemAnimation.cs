@@ -57,7 +57,7 @@ public class ProgressionItemAnimation : MonoBehaviour
         // inactive at scale zero.
         mainTF.gameObject.SetActive(true);
         rewardTMP.gameObject.SetActive(true);
-        ((TMP_Text)targetTMP).text = Translation.Get("game_SCORETARGET");
+        targetTMP.text = Translation.Get("game_SCORETARGET");
         
         Vector3 roundPos = new Vector3(0f, 2f, -0.03f);
         float roundScale = 0.7f;
