@@ -293,8 +293,7 @@ public class PartyManager : MonoBehaviour
     [ContextMenu("LoadGame")]
     public void LoadGame()
     {
-        string loadString = String.Empty;
-        loadString = gm.steam.LoadFile(STEAMSAVEKEY);
+        string loadString = gm.steam.LoadFile(STEAMSAVEKEY);
         if(loadString == String.Empty)
         {
             loadString = PlayerPrefs.GetString(PLAYERPREFSAVEKEY, "").DecompressString();
