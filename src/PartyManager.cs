@@ -524,7 +524,7 @@ public class PartyManager : MonoBehaviour
         }
         EventBus<AchEventImprove>.Trigger(new AchEventImprove(improve));
         EventBus<AchEventSpecial>.Trigger(new AchEventSpecial(special));
-        string allLetters1 = letters.GetAllLetters() + allCases.text;
+        string lettersAndCases = letters.GetAllLetters() + allCases.text;
         if (triggerInit)
         {
             fsm.SetTrigger("RoundIsInit");
@@ -532,7 +532,7 @@ public class PartyManager : MonoBehaviour
 
         // If no dictionary word can be built from the hand plus the slots, one more tile is drawn,
         // and that nested fill repeats this check until a word exists.
-        if (wordDictionnary.GetBestWord(allLetters1) == "")
+        if (wordDictionnary.GetBestWord(lettersAndCases) == "")
         {
             StartCoroutine(FillLetterZone(1));
         }
@@ -546,7 +546,7 @@ public class PartyManager : MonoBehaviour
         }
         letter.Order();
         SaveGame();
-        EventBus<TwitchHelpReset>.Trigger(new TwitchHelpReset(allLetters1));
+        EventBus<TwitchHelpReset>.Trigger(new TwitchHelpReset(lettersAndCases));
         // Cleared only here, so Discard stays locked until the refill that follows a discard has
         // finished.
         isDiscarding = false;

@@ -65,11 +65,11 @@ public class PolygonMaker : MonoBehaviour
         points.Clear();
 
         // Half-size, since the corners are built at plus and minus this from the centre.
-        Vector2 center = size * 0.5f;
+        Vector2 halfSize = size * 0.5f;
 
         // Each corner moves independently by up to randomness.
         var randomAdd = Random.insideUnitCircle * randomness;
-        var corner = center + randomAdd;
+        var corner = halfSize + randomAdd;
 
         // A cut corner becomes two points pulled angleCutSize in along each edge.
         if (!IsAngleCut())
@@ -96,7 +96,7 @@ public class PolygonMaker : MonoBehaviour
         // Corners go in the order top right, bottom right, bottom left, top left, so the outline
         // is never self-crossing.
         randomAdd = Random.insideUnitCircle * randomness;
-        corner = center + randomAdd;
+        corner = halfSize + randomAdd;
 
 
         if (!IsAngleCut())
@@ -117,7 +117,7 @@ public class PolygonMaker : MonoBehaviour
             points.Add(new Vector2(rand + midCutSize * -0.5f, -corner.y));
         }
         randomAdd = Random.insideUnitCircle * randomness;
-        corner = center + randomAdd;
+        corner = halfSize + randomAdd;
 
         if (!IsAngleCut())
         {
@@ -138,7 +138,7 @@ public class PolygonMaker : MonoBehaviour
         }
 
         randomAdd = Random.insideUnitCircle * randomness;
-        corner = center + randomAdd;
+        corner = halfSize + randomAdd;
         if (!IsAngleCut())
         {
             points.Add(new Vector2(-corner.x, corner.y));

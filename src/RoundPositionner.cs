@@ -41,7 +41,7 @@ public class RoundPositionner : MonoBehaviour
         if (rounds.Count <= 1)  return;
         float xFrom = rounds[rounds.Count - 2].transform.localPosition.x;
         // Holds the span between the two rounds, not an end position.
-        float xTo = rounds[rounds.Count - 1].transform.localPosition.x - xFrom;
+        float xSpan = rounds[rounds.Count - 1].transform.localPosition.x - xFrom;
         for (int i = 0; i < discBetween; i++)
         {
             // Dividing by discBetween + 1 keeps every disc strictly inside the span and the gaps
@@ -49,7 +49,7 @@ public class RoundPositionner : MonoBehaviour
             float ratio = (i + 1) / (discBetween + 1f);
             var disc = progressionPanel.GetFreeDisc();
             disc.transform.SetParent(transform);
-            disc.transform.localPosition = GetPosFromX(xFrom + xTo * ratio);
+            disc.transform.localPosition = GetPosFromX(xFrom + xSpan * ratio);
             disc.gameObject.SetActive(true);
         }
     }
