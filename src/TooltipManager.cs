@@ -51,8 +51,7 @@ public class TooltipManager : MonoBehaviour
 
     public SmallTooltip GetFree()
     {
-        var s = smallTooltipsPool.GetFree();
-        return s;
+        return smallTooltipsPool.GetFree();
     }
 
     void ShowToolTip(ShowTooltipEvent tte)

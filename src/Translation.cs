@@ -23,8 +23,7 @@ public partial class Translation
     }
 
     public static bool TryGetTrad(string key, out string result) {
-        string[] temp = new string[0];
-        if (dict.TryGetValue(key, out temp)){
+        if (dict.TryGetValue(key, out string[] temp)){
             result = temp[Mathf.Clamp(language, 0, temp.Length - 1)];
             return true;
         }

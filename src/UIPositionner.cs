@@ -32,7 +32,6 @@ public class UIPositionner : MonoBehaviour
         // add 100.
         p.x += relativeTo.sizeDelta.x * (pivot.x - 0.5f);
         p.y += relativeTo.sizeDelta.y * (pivot.y - 0.5f);
-        var worldPos = offset + p;
-        rectTransform.localPosition = worldPos;
+        rectTransform.localPosition = offset + p;
     }
 }

@@ -151,8 +151,7 @@ public class VictoryPanel : MonoBehaviour
         // Moved last so the result sits below every listed row in the layout.
         result.transform.parent.SetAsLastSibling();
 
-        string t = isLose ? "game_GAMEOVER" : "game_VICTORY";
-        result.text = Translation.Get(t);
+        result.text = Translation.Get(isLose ? "game_GAMEOVER" : "game_VICTORY");
         // From() tweens from scale 1 to the current scale, so rows are expected to rest at a scale
         // other than 1 until their delay passes.
         result.transform.DOScale(1f, 0.2f).SetDelay(delay).From().OnComplete(() =>
