@@ -118,11 +118,11 @@ public class TooltipPrefab : MonoBehaviour
     private void Update()
     {
         targetFollower.Follow();
-        var localPos = transform.position;
+        var pos = transform.position;
         // Keep the whole text inside the vertical bounds by clamping its centre inset by half the
         // text height.
-        localPos.y = Mathf.Clamp(localPos.y, bounds.min.y + textMeshPro.bounds.extents.y, bounds.max.y - textMeshPro.bounds.extents.y);
-        transform.position = localPos;
+        pos.y = Mathf.Clamp(pos.y, bounds.min.y + textMeshPro.bounds.extents.y, bounds.max.y - textMeshPro.bounds.extents.y);
+        transform.position = pos;
 
         if (isDirty)
         {

@@ -117,8 +117,8 @@ public class TwitchIRCManager : MonoBehaviour
                 // Poll messages are one character, so msg[0] always exists; 'r' never parses as a
                 // number, so both branches cannot fire.
                 if (msg[0] == 'r') { onPoll?.Invoke(4); }
-                if (int.TryParse(msg, out int num) && num > 0 && num < 4)
-                    onPoll?.Invoke(num);
+                if (int.TryParse(msg, out int choice) && choice > 0 && choice < 4)
+                    onPoll?.Invoke(choice);
                 break;
             case WordatroCMD.WORD:
                 onWord?.Invoke(msg, chatter.login);

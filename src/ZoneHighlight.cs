@@ -61,9 +61,9 @@ public class ZoneHighlight : MonoBehaviour
             highlighter.gameObject.SetActive(true);
         });
 
-        seq.Append(DOTween.To(() => size, height =>
+        seq.Append(DOTween.To(() => size, v =>
         {
-            size = height;
+            size = v;
             SetHighlightSize();
         }, defaultSize, 0.35f));
 
@@ -77,9 +77,9 @@ public class ZoneHighlight : MonoBehaviour
         Sequence seq = DOTween.Sequence();
 
 
-        seq.Append(DOTween.To(() => size, height =>
+        seq.Append(DOTween.To(() => size, v =>
         {
-            size = height;
+            size = v;
             SetHighlightSize();
         }, defaultSize + Vector2.one * expand, 0.1f));
 
