@@ -21,9 +21,9 @@ public class AchievementsManager : MonoBehaviour
     /// These run flags start true and flip to false once the run breaks the condition; OnEnd reads
     /// them on a win.
     /// </summary>
-    bool improvedLetters = true;
-    bool specialLetters = true;
-    bool aLetter = true;
+    bool noImprovedLetters = true;
+    bool noSpecialLetters = true;
+    bool noALetter = true;
     bool noreroll = true;
     List<string> words = new List<string>();
     HashSet<string> letters = new HashSet<string>();
@@ -67,7 +67,7 @@ public class AchievementsManager : MonoBehaviour
 
         // Layout is flags, letters, vowels, words, split by "//" with each item followed by a
         // comma, e.g. "True//True//False//True//a,b,//e,//cat,dog,".
-        save += $"{improvedLetters}//{specialLetters}//{aLetter}//{noreroll}//";
+        save += $"{noImprovedLetters}//{noSpecialLetters}//{noALetter}//{noreroll}//";
 
         foreach(string i in letters)
         {
@@ -102,9 +102,9 @@ public class AchievementsManager : MonoBehaviour
         string[] values = loadString.Split("//", System.StringSplitOptions.None);
 
         // bool.Parse reads the "True"/"False" text produced by the interpolation in SaveToString.
-        improvedLetters = bool.Parse(values[0]);
-        specialLetters = bool.Parse(values[1]);
-        aLetter = bool.Parse(values[2]);
+        noImprovedLetters = bool.Parse(values[0]);
+        noSpecialLetters = bool.Parse(values[1]);
+        noALetter = bool.Parse(values[2]);
         noreroll = bool.Parse(values[3]);
 
         letters = new HashSet<string>();
@@ -149,9 +149,9 @@ public class AchievementsManager : MonoBehaviour
     
     private void ListData()
     {
-        Debug.LogError(improvedLetters);
-        Debug.LogError(specialLetters);
-        Debug.LogError(aLetter);
+        Debug.LogError(noImprovedLetters);
+        Debug.LogError(noSpecialLetters);
+        Debug.LogError(noALetter);
         Debug.LogError(noreroll);
 
         string debugString = "";
@@ -178,9 +178,9 @@ public class AchievementsManager : MonoBehaviour
     public void OnStartNewGame()
     {
         // Restores the same starting values the fields are declared with.
-        improvedLetters = true;
-        specialLetters = true;
-        aLetter = true;
+        noImprovedLetters = true;
+        noSpecialLetters = true;
+        noALetter = true;
         noreroll = true;
 
         words = new List<string>();
@@ -405,7 +405,7 @@ public class AchievementsManager : MonoBehaviour
             string letter = ld.GetLetter();
 
             // Only the exact string "a" clears this flag; "*" is kept out of the letter set.
-            if(letter == "a")aLetter = false;
+            if(letter == "a")noALetter = false;
 
             if(letter != "*")
                 letters.Add(letter);
@@ -414,7 +414,7 @@ public class AchievementsManager : MonoBehaviour
             // OnEnd.
             if(ld.letterBonus == LetterData.LetterBonus.BOLD || ld.letterBonus == LetterData.LetterBonus.ITALIC || ld.letterBonus == LetterData.LetterBonus.UNDERLINE)
             {
-                improvedLetters = false;                
+                noImprovedLetters = false;                
 
                 if(ld.IsVoyelle)
                     improvedVowel.Add(ld.GetLetter());
@@ -422,7 +422,7 @@ public class AchievementsManager : MonoBehaviour
 
             if(ld.letterBonus == LetterData.LetterBonus.SPECIALJOKER || ld.letterBonus == LetterData.LetterBonus.SPECIALLETTER)
             {
-                specialLetters = false;  
+                noSpecialLetters = false;  
             }
 
             // A single letter with no bonus stops the word counting as all improved or special.
@@ -520,9 +520,9 @@ public class AchievementsManager : MonoBehaviour
             achievements["ACH_WIN"].AddValue(1);
             if(words.Count <= 10)achievements["ACH_WIN10"].AddValue(1);
             if(noreroll)achievements["ACH_WINREROLL"].AddValue(1);
-            if(aLetter)achievements["ACH_WINA"].AddValue(1);
-            if(improvedLetters)achievements["ACH_WINIMPROVE"].AddValue(1);
-            if(specialLetters)achievements["ACH_WINSPECIAL"].AddValue(1);
+            if(noALetter)achievements["ACH_WINA"].AddValue(1);
+            if(noImprovedLetters)achievements["ACH_WINIMPROVE"].AddValue(1);
+            if(noSpecialLetters)achievements["ACH_WINSPECIAL"].AddValue(1);
             if(aee.reroll >= 10)achievements["ACH_WIN10REROLL"].AddValue(1);
             if(aee.energy >= 10)achievements["ACH_WIN10ENERGY"].AddValue(1);
 

@@ -40,7 +40,6 @@ public class RoundPositionner : MonoBehaviour
         // The first round has no predecessor, so no dots are placed.
         if (rounds.Count <= 1)  return;
         float xFrom = rounds[rounds.Count - 2].transform.localPosition.x;
-        // Holds the span between the two rounds, not an end position.
         float xSpan = rounds[rounds.Count - 1].transform.localPosition.x - xFrom;
         for (int i = 0; i < discBetween; i++)
         {

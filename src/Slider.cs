@@ -102,7 +102,7 @@ public class Slider : MonoBehaviour
         mousePos = transform.InverseTransformPoint(mousePos);
         mpos = mousePos;
 
-        float t;
+        float t = 0;
         if (sliderDirection == SliderDirection.HORIZONTAL)
         {
             // InverseLerp clamps to 0..1, so dragging past an end holds the value at min or max.
